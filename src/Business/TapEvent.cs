@@ -1,0 +1,62 @@
+namespace IXNETEC.Business {
+	public class TapEvent {
+		public int TapEventId {
+			get;
+			set;
+		}
+		
+		public int Sequence {
+			get;
+			set;
+		}
+		
+		public int CoinTapMultiplier {
+			get;
+			set;
+		}
+		
+		public int TraderEarnCoinMultiplier {
+			get;
+			set;
+		}
+		
+		/// <summary>
+		/// The three portion and multiplier pairs are independent floats. Nothing here checks their
+		/// order or range, or that the portions sum to anything.
+		/// </summary>
+		public float CooldownPortion1 {
+			get;
+			set;
+		}
+		
+		public float CooldownMultiplier1 {
+			get;
+			set;
+		}
+		
+		public float CooldownPortion2 {
+			get;
+			set;
+		}
+		
+		public float CooldownMultiplier2 {
+			get;
+			set;
+		}
+		
+		public float CooldownPortion3 {
+			get;
+			set;
+		}
+		
+		public float CooldownMultiplier3 {
+			get;
+			set;
+		}
+		
+		public int CoolDownTime {
+			get;
+			set;
+		}
+	}
+}
