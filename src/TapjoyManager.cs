@@ -497,8 +497,7 @@ public class TapjoyManager : MonoBehaviour
                 // entry is advanced below. The PlayerNextCoinReachDict getter reads these keys to
                 // rebuild progress on a later run.
                 PlayerPrefs.SetInt(GetPlayerReachCoinPrefKey(PlayerNextCoinReachDict[worldMapId], worldMapId), 1);
-                // Array.IndexOf here is passed worldMapId as its start index.
-                Debug.Log("Set Key: " + Array.IndexOf(ReachCoinValues, PlayerNextCoinReachDict[worldMapId], worldMapId));
+                Debug.Log("Set Key: " + Array.IndexOf(ReachCoinValues, PlayerNextCoinReachDict[worldMapId]));
                 PlayerPrefs.Save();
 
                 TrackEvent(string.Format("reach_{0}_{1}", PlayerNextCoinReachDict[worldMapId], wm.Location.ToLower()));

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using IXNETEC.Services;
 using Melsatra;
 using TapjoyUnity;
 using UnityEngine;
@@ -18,6 +19,19 @@ namespace Tests {
 			AppStore.Paid = false;
 			UnityEngine.Random.InitState (1);
 			return root;
+		}
+
+		public static UserService NewUserService () {
+			Fresh ();
+			return LoadUserService ();
+		}
+
+		/// A new UserService over the current folders, as a restart would make it.
+		public static UserService LoadUserService () {
+			var userService = new UserService ();
+			userService.Load ();
+			SC.Register (userService);
+			return userService;
 		}
 	}
 }

@@ -6,7 +6,6 @@ using Melsatra;
 using IXNETEC.Business;
 using IXNETEC.Common;
 using IXNETEC.Common.LangResources;
-using IXNETEC.StoreKit;
 using UnityEngine;
 using UnityEngine.Analytics;
 using UnityEngine.Purchasing;

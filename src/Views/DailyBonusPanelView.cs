@@ -8,7 +8,6 @@ using DG.Tweening;
 using System.Linq.Expressions;
 using IXNETEC.Common;
 using IXNETEC.Common.LangResources;
-using IXNETEC.StoreKit;
 using IXNETEC.Business;
 using UnityEngine.Analytics;
 using UnityEngine.Purchasing;

@@ -3,7 +3,6 @@ using System.Linq.Expressions;
 using Melsatra;
 using IXNETEC.Business;
 using IXNETEC.Common.LangResources;
-using IXNETEC.StoreKit;
 using UnityEngine;
 using UnityEngine.Analytics;
 using UnityEngine.UI;

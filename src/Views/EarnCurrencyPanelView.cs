@@ -1,5 +1,4 @@
 using System;
-using AssetBundles.UIEffects;
 using DG.Tweening;
 using Melsatra;
 using IXNETEC.Business;

@@ -3,6 +3,7 @@ using UnityEngine;
 using System.Linq;
 using IXNETEC.Business;
 using IXNETEC.Services;
+using Melsatra;
 using UnityEngine.UI;
 
 namespace IXNETEC.Views

@@ -1,6 +1,7 @@
 using UnityEngine;
 using IXNETEC.Business;
 using UnityEngine.UI;
+using Melsatra;
 
 namespace IXNETEC.Views
 {

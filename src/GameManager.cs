@@ -1,0 +1,116 @@
+using System.IO;
+using UnityEngine;
+using Melsatra;
+using Melsatra.FacebookService;
+using iCloud;
+using IXNETEC.Models;
+using IXNETEC.Services;
+using IXNETEC.Views;
+
+namespace IXNETEC {
+	/// <summary>
+	/// Starts the game: loads the save, registers the services, then opens what the player sees first.
+	/// </summary>
+	public class GameManager : MonoBehaviour {
+		public const string SaveFileName = "user.db";
+		public const string LastVersionKey = "LastSeenVersion";
+
+		public ViewManager ViewManager;
+		public TapjoyManager TapjoyManager;
+
+		private UserService _userService;
+		private bool _hasCloudBackup;
+
+		private string SavePath {
+			get { return Path.Combine(Application.persistentDataPath, SaveFileName); }
+		}
+		// A new player's iCloud copy is set aside before Load, whose commits upload the new save over it.
+		private string CloudCopyPath {
+			get { return SavePath + ".icloud"; }
+		}
+
+		private void Awake() {
+			_hasCloudBackup = !File.Exists(SavePath) && iCloudStorage.HasBackup(SaveFileName)
+				&& iCloudStorage.Restore(SaveFileName, CloudCopyPath);
+			SC.Register(ViewManager);
+			SC.Register(TapjoyManager);
+			SC.Register(new IAPService());
+			SC.Register(new FacebookService());
+			SC.Register(new AdColonyService());
+			LoadUserService();
+		}
+
+		private void LoadUserService() {
+			_userService = new UserService();
+			_userService.Load();
+			SC.Register(_userService);
+			TapjoyManager.Init(_userService);
+		}
+
+		private void Start() {
+			ViewManager.CloseAllPanel();
+			ViewManager.HUDView.gameObject.SetActive(false);
+			ViewManager.TutorialListView.Init();
+			if (_userService.IsNewPlayer && _hasCloudBackup) {
+				ViewManager.iCloudBackupRestorePanelView.Show();
+				ViewManager.iCloudBackupRestorePanelView.Init(OnCloudBackupChoice);
+			} else if (_userService.IsNewPlayer) {
+				StartNewPlayer();
+			} else {
+				StartReturningPlayer();
+			}
+		}
+
+		private void OnCloudBackupChoice(bool restore) {
+			ViewManager.iCloudBackupRestorePanelView.Close();
+			if (restore) {
+				UserDatabase.Close();
+				File.Copy(CloudCopyPath, SavePath, true);
+				File.Delete(CloudCopyPath);
+				LoadUserService();
+				ViewManager.TutorialListView.ClearDisposables();
+				ViewManager.TutorialListView.Init();
+				StartReturningPlayer();
+			} else {
+				File.Delete(CloudCopyPath);
+				StartNewPlayer();
+			}
+		}
+
+		private void StartNewPlayer() {
+			SaveSeenVersion();
+			_userService.CheckStartTutorial("AskForNameDialog");
+		}
+
+		private void StartReturningPlayer() {
+			ViewManager.HUDView.Init();
+			if (PlayerPrefs.GetString(LastVersionKey) != IXNETECApplicationDetails.CurrentDetails.ApplicationVersion) {
+				SaveSeenVersion();
+				ViewManager.WhatsNewPanelView.Show();
+				ViewManager.WhatsNewPanelView.Init(ShowClaimableDailyBonus);
+			} else {
+				ShowClaimableDailyBonus();
+			}
+		}
+
+		private void SaveSeenVersion() {
+			PlayerPrefs.SetString(LastVersionKey, IXNETECApplicationDetails.CurrentDetails.ApplicationVersion);
+			PlayerPrefs.Save();
+		}
+
+		private void ShowClaimableDailyBonus() {
+			if (_userService.CanClaimDailyBonus()) {
+				ViewManager.DailyBonusPanelView.Show();
+				ViewManager.DailyBonusPanelView.Init(_userService.GetNextClaimableDailyBonus(), true);
+			}
+		}
+
+		private void Update() {
+			_userService.Tick(Time.deltaTime);
+		}
+
+		private void OnApplicationQuit() {
+			_userService.CommitDatabase();
+		}
+	}
+}

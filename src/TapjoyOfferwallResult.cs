@@ -1,0 +1,10 @@
+/// <summary>
+/// How an offerwall run of TapjoyManager.ShowOfferwall ended.
+/// </summary>
+public enum TapjoyOfferwallResult
+{
+    Success,
+    LoadWallFail,
+    GetCurrencyFail,
+    SpendCurrencyFail
+}
