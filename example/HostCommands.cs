@@ -104,7 +104,7 @@ namespace Host {
 			return null;
 		}
 
-		/// <summary>Every active object's text, input (in brackets) and sprite (in angle brackets), indented by depth;
+		/// <summary>Every active object's text, input (in brackets), sprite (in angle brackets) and button, indented by depth;
 		/// an object is listed when it or something under it shows anything.</summary>
 		public static string Screen() {
 			var screen = new StringBuilder();
@@ -139,6 +139,8 @@ namespace Host {
 					return "[" + input.text + "]";
 				case Image image when image.sprite != null:
 					return "<" + image.sprite.name + ">";
+				case Button button:
+					return "(button)";
 			}
 			return null;
 		}

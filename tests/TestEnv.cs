@@ -1,5 +1,9 @@
 using System;
 using System.IO;
+using Host;
+using IXNETEC;
+using IXNETEC.Business;
+using IXNETEC.Models;
 using IXNETEC.Services;
 using Melsatra;
 using TapjoyUnity;
@@ -32,6 +36,36 @@ namespace Tests {
 			userService.Load ();
 			SC.Register (userService);
 			return userService;
+		}
+
+		/// A returning player past the tutorial (the world map and Spooky steps left, as the skip
+		/// leaves them), started in the host's scene. prepare changes the save before it is
+		/// committed; closePanels closes what the start opened (what's new, the daily bonus).
+		public static GameManager ReturningGame (Action<UserService> prepare = null, bool closePanels = true) {
+			Fresh ();
+			UserService userService = LoadUserService ();
+			userService.InitGame ("Ann", 101);
+			foreach (UserTutorial userTutorial in userService.UserTutorialDictionary.Values) {
+				string name = userTutorial.TutorialName;
+				if (name != "WorldMapDialog" && name != "WorldMapButton" && !name.StartsWith ("Spooky")) {
+					userTutorial.ActionType = "Finished";
+					UserTutorialDao.Save (userTutorial);
+				}
+			}
+			userService.UpdateEnableFlags ();
+			if (prepare != null) {
+				prepare (userService);
+			}
+			userService.CommitDatabase ();
+			UserDatabase.Close ();
+			UnityHost.Reset ();
+			SC.Clear ();
+			GameManager game = Scene.Build ();
+			UnityHost.RunFrame (HostCommands.FrameSeconds);
+			if (closePanels) {
+				game.ViewManager.CloseAllPanel ();
+			}
+			return game;
 		}
 	}
 }
