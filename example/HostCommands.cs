@@ -74,10 +74,11 @@ namespace Host {
 			if (method == null) {
 				return "(" + words[0] + " has no method " + words[1] + (given > 0 ? " taking an argument)" : ")");
 			}
-			// On<X>Click is wired to the view's button <X>: a hidden or disabled button can't be clicked.
+			// On<X>Click is wired to the view's button <X> (its field, else a button of that name in it): a hidden or disabled one can't be clicked.
 			string buttonName = words[1].StartsWith("On") && words[1].EndsWith("Click") ? words[1][2..^5] : "";
 			object button = target.GetType().GetField(buttonName)?.GetValue(target);
-			GameObject buttonObject = button as GameObject ?? (button as Component)?.gameObject;
+			GameObject buttonObject = button as GameObject ?? (button as Component)?.gameObject
+				?? target.GetComponentsInChildren<Button>(true).FirstOrDefault(b => b.name == buttonName)?.gameObject;
 			if (buttonObject != null && (!buttonObject.activeInHierarchy || button is Selectable { interactable: false })) {
 				return "(" + buttonName + " is not shown: click ignored)";
 			}

@@ -27,19 +27,22 @@ namespace TapjoyUnity {
 			IsConnected = false;
 			Balance = 0;
 			TrackedEvents.Clear();
+			TapjoyDispatcher.Pending.Clear();
 		}
 
 		public static void GetCurrencyBalance() {
-			OnGetCurrencyBalanceResponse?.Invoke("Gems", Balance);
+			TapjoyDispatcher.Later(() => OnGetCurrencyBalanceResponse?.Invoke("Gems", Balance));
 		}
 
 		public static void SpendCurrency(int amount) {
-			if (amount <= Balance) {
-				Balance -= amount;
-				OnSpendCurrencyResponse?.Invoke("Gems", Balance);
-			} else {
-				OnSpendCurrencyResponseFailure?.Invoke("Balance too low");
-			}
+			TapjoyDispatcher.Later(() => {
+				if (amount <= Balance) {
+					Balance -= amount;
+					OnSpendCurrencyResponse?.Invoke("Gems", Balance);
+				} else {
+					OnSpendCurrencyResponseFailure?.Invoke("Balance too low");
+				}
+			});
 		}
 
 		public static void TrackEvent(string name, long value) {
@@ -70,19 +73,41 @@ namespace TapjoyUnity {
 
 		// The offerwall always has content once connected.
 		public void RequestContent() {
-			if (!Tapjoy.IsConnected) {
-				OnRequestFailure?.Invoke(this, "not connected");
-				return;
-			}
-			_contentAvailable = true;
-			OnRequestSuccess?.Invoke(this);
+			bool connected = Tapjoy.IsConnected;
+			TapjoyDispatcher.Later(() => {
+				if (!connected) {
+					OnRequestFailure?.Invoke(this, "not connected");
+					return;
+				}
+				_contentAvailable = true;
+				OnRequestSuccess?.Invoke(this);
+			});
 		}
 
-		// Shown and dismissed at once.
+		// Shown, and dismissed on the next frame.
 		public void ShowContent() {
 			Console.WriteLine("Tapjoy placement shown: " + _name);
 			_contentAvailable = false;
-			OnContentDismiss?.Invoke(this);
+			TapjoyDispatcher.Later(() => OnContentDismiss?.Invoke(this));
+		}
+	}
+
+	// The SDK answers later, as the real one does: each response is raised on the next frame.
+	internal class TapjoyDispatcher : UnityEngine.MonoBehaviour {
+		internal static readonly Queue<Action> Pending = new Queue<Action>();
+		static TapjoyDispatcher _instance;
+
+		internal static void Later(Action response) {
+			if (_instance == null) {
+				_instance = new UnityEngine.GameObject("[Tapjoy]").AddComponent<TapjoyDispatcher>();
+			}
+			Pending.Enqueue(response);
+		}
+
+		void Update() {
+			for (int n = Pending.Count; n > 0; n--) {
+				Pending.Dequeue()();
+			}
 		}
 	}
 }

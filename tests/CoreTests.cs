@@ -218,9 +218,13 @@ namespace Tests {
 			// The offerwall fails to load unconnected; connected, it spends and reports the balance.
 			var results = new List<(TapjoyOfferwallResult, int)> ();
 			tm.ShowOfferwall ((result, amount) => results.Add ((result, amount)));
+			UnityHost.RunFrame (0.1f);
 			Tapjoy.Connect ();
 			Tapjoy.Balance = 7;
 			tm.ShowOfferwall ((result, amount) => results.Add ((result, amount)));
+			for (int frame = 0; frame < 4; frame++) {
+				UnityHost.RunFrame (0.1f);
+			}
 			Assert.Equal (new[] { (TapjoyOfferwallResult.LoadWallFail, 0), (TapjoyOfferwallResult.Success, 7) }, results);
 			Assert.Equal (0, Tapjoy.Balance);
 		}

@@ -100,7 +100,10 @@ namespace IXNETEC.Services {
 					company.ResultIndexPrice = chart.ChartIndexCurrent;
 					company.IsWin = company.OwnedLotType == "High" ? company.ResultIndexPrice >= target : company.ResultIndexPrice <= target;
 					company.State = "CanClaim";
-					CheckStartTutorial ("SpookyIndexResultReadyDialog");
+					// The Spooky office's tutorial waits for its first trade's result.
+					if (IsTutorialFinished ("SpookyIndexBuyHighLowButton")) {
+						CheckStartTutorial ("SpookyIndexResultReadyDialog");
+					}
 				}
 				UserDatabase.Save (company);
 			}

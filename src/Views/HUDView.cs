@@ -77,8 +77,12 @@ namespace IXNETEC.Views {
 
 		public void OnBundleOfferButtonClick() {
 			SoundManager.PlayButtonGeneral();
-			ViewManager.StoreProductBundlePanelView.Show(true);
-			ViewManager.StoreProductBundlePanelView.Init(UserService.RunningUserStoreProductBundle);
+			StoreProductBundlePanelView panel = ViewManager.StoreProductBundlePanelView;
+			panel.Show(true);
+			// Init adds the offer's layout and countdown; the panel keeps them when opened again.
+			if (panel.UserStoreProductBundle != UserService.RunningUserStoreProductBundle) {
+				panel.Init(UserService.RunningUserStoreProductBundle);
+			}
 		}
 
 		/// <summary>

@@ -181,9 +181,8 @@ namespace IXNETEC.Views
 
 		public void OnRefreshCooldownButtonClick()
 		{
-			// Cost is based on the full CooldownRemainTime, while the label and blocker use that
-			// value minus one.
-			var cost = UserService.GetIndexChartRefreshLearningCost(UserIndexCompany.CooldownRemainTime);
+			// Priced from the same value as the label and blocker (see UpdateCooldown).
+			var cost = UserService.GetIndexChartRefreshLearningCost(UserIndexCompany.CooldownRemainTime - 1);
 			if (UserService.CanSpendLearning(cost))
 			{
 				UserService.SpendLearning(cost);

@@ -333,7 +333,7 @@ namespace IXNETEC.Views
 					{
 						var nextIndex = UserService.GenerateNextIndextPoint(lastIndex, forcastChart);
 						indexHistroy.Add(nextIndex);
-						targetIndex = nextIndex;
+						targetIndex = lastIndex = nextIndex;
 					}
 				}
 				IndexChart.Init(indexHistroy.Count, UserService.IndexChartMax, UserService.IndexChartMin);

@@ -132,7 +132,7 @@ namespace IXNETEC.Views
 				// The coin reward is Amount percent of the player's max coin, with a floor of
 				// 10000. Amount 5 with a max of 1,000,000 gives 50,000, and with a max of 100,000
 				// it gives 5,000, which is raised to 10,000.
-				_totalAmount = (long)(StoreProduct.Amount * 0.01f * UserService.GetPlayerMaxCoin(0));
+				_totalAmount = (long)(StoreProduct.Amount * 0.01 * UserService.GetPlayerMaxCoin(0));
 				if(_totalAmount <= 10000L)
 				{
 					_totalAmount = 10000L;
