@@ -92,7 +92,8 @@ namespace Host {
 				flag.rectTransform.anchoredPosition = new Vector2(-300 + 150 * (int)index, (int)index % 2 * 100);
 				return new WorldMapView.FlagObject { Name = index, Flag = flag };
 			}).ToArray();
-			// Each office's cost on its button; the planes' art; the message of an office still being prepared.
+			// The next arrival's parts in the header; each office's cost on its button; the planes' art; the message of an office still being prepared.
+			Nest(views.WorldMapView.ImageHeader, views.WorldMapView.ImageInvestorHead, views.WorldMapView.TextDestinationPlace, views.WorldMapView.TextRemainTime);
 			Nest(office.BtnUnlock, office.ImageUnlockCurrency, office.TextUnlockCurrency);
 			Nest(office.BtnLocked, office.ImageLockedCurrency, office.TextLockedCurrency);
 			plane.ImagePlane.sprite = views.MapAtlas.GetSprite("plane");

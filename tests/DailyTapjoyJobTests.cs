@@ -55,11 +55,12 @@ namespace Tests {
 			screen = HostCommands.Run ("click HUDView OnDailyBonusButtonClick");
 			Assert.Single (screen.Split ('\n'), line => line.Contains (Tick));
 			Assert.Contains ("TextDay: \"DAY 1\"", screen);
-			Assert.DoesNotContain ("Claim\"", screen);
+			Assert.DoesNotContain ("TextClaim", screen);
+			Assert.True (panel.CloseButton.gameObject.activeSelf);
 			HostCommands.Wait (5f);
 			Assert.Equal (1, us.UserDailyBonus.LastDailyBonusId);
 			Assert.Null (HostCommands.Find ("EarnCurrencyPanelView"));
-			Assert.DoesNotContain ("Claim", HostCommands.Run ("click DailyBonusPanelView OnCloseBtnClick"));
+			Assert.DoesNotContain ("DailyBonusPanelView", HostCommands.Run ("click DailyBonusPanelView OnCloseBtnClick"));
 
 			// Back the same day: no claim at start.
 			UnityHost.SendApplicationQuit ();

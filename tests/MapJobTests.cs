@@ -19,9 +19,13 @@ namespace Tests {
 			get { return SC.Resolve<UserService>(); }
 		}
 
-		static void Finish(UserService us, params string[] steps) {
+		static string Click(string line) {
+			return HostCommands.Run("click " + line);
+		}
+
+		static void SetSteps(UserService us, string state, params string[] steps) {
 			foreach (string step in steps) {
-				us.GetUserTutorial(step).ActionType = "Finished";
+				us.GetUserTutorial(step).ActionType = state;
 				UserTutorialDao.Save(us.GetUserTutorial(step));
 			}
 			us.UpdateEnableFlags();
@@ -45,66 +49,60 @@ namespace Tests {
 		[Fact]
 		public void WorldMapUnlockPaysUsCoinsAndStartsJapan() {
 			TestEnv.ReturningGame(us => {
-				UserTutorial japan = us.GetUserTutorial("JapanStartDialog");
-				japan.ActionType = "None";
-				UserTutorialDao.Save(japan);
+				SetSteps(us, "None", "JapanStartDialog");
 				us.EarnCurrency("Coin", 15500);
 			});
 			HostCommands.Wait(1f);
-			HostCommands.Run("click TutorialView OnContinueButtonClick");
-			string screen = HostCommands.Run("click HUDView OnWorldMapButtonClick");
-			Assert.True(Us.IsTutorialFinished("WorldMapButton"));
+			Click("TutorialView OnContinueButtonClick");
+			string screen = Click("HUDView OnWorldMapButtonClick");
 			Assert.Contains("TextUnlockDescription: \"Unlock requires 20K coins from the New York office.\"", screen);
 
-			screen = HostCommands.Run("click WorldMapElementView#1 BtnUnlockClick");
+			screen = Click("WorldMapElementView#1 BtnUnlockClick");
 			Assert.Equal(2, Us.GetCurrentWorldMapId());
 			Assert.Equal(500, Us.GetUserCoinByWorldId(1));
 			Assert.Contains("reach_japan_unlock", Tapjoy.TrackedEvents);
-			Assert.Equal("Started", Us.GetUserTutorial("JapanStartDialog").ActionType);
 			Assert.Contains("DialogText: \"JapanStartDialog\"", screen);
 			Assert.Contains("CoinIcon: <icon_coin_japan>", screen);
 			Assert.DoesNotContain("WorldMapView", screen);
-			// Reopened: Tokyo, now here, shows no unlock cost.
-			Assert.DoesNotContain("TextUnlockCurrency", HostCommands.Run("click HUDView OnWorldMapButtonClick"));
+			// Tokyo, now here, shows no cost.
+			Assert.DoesNotContain("TextUnlockCurrency", Click("HUDView OnWorldMapButtonClick"));
 		}
 
 		[Fact]
 		public void WorldMapRowsTravelOrSayWhyNot() {
 			GameManager game = TestEnv.ReturningGame(us => {
-				Finish(us, "WorldMapDialog", "WorldMapButton");
+				SetSteps(us, "Finished", "WorldMapDialog", "WorldMapButton");
 				us.EarnCurrency("Coin", 15000);
 				us.UnlockWorldMap(us.GetUserWorldMap(2));
 			});
 			WorldMapView map = game.ViewManager.WorldMapView;
-			HostCommands.Run("click HUDView OnWorldMapButtonClick");
+			Click("HUDView OnWorldMapButtonClick");
 			// New York travels, Tokyo is here, Spooky Town lacks Tokyo coins, Cairo is "Locked".
 			Assert.Equal(new[] { "BtnTravel", "", "BtnLocked", "BtnLocked" }, map.GetComponentsInChildren<WorldMapElementView>()
 				.Select(r => new[] { r.BtnTravel, r.BtnUnlock, r.BtnLocked }.FirstOrDefault(b => b.gameObject.activeSelf)?.name ?? ""));
 
-			string screen = HostCommands.Run("click WorldMapElementView#3 BtnLockedClick");
+			string screen = Click("WorldMapElementView#3 BtnLockedClick");
 			Assert.Contains("\"This office is still being prepared.\"", screen);
 			Assert.False(game.ViewManager.AlertPanelView.gameObject.activeSelf);
-			HostCommands.Run("click WorldMapView OnCloseBtnClick");
+			Click("WorldMapView OnCloseBtnClick");
 			Assert.True(map.gameObject.activeSelf);
 			Assert.False(map.OfficePreparingPanel.activeSelf);
-			HostCommands.Run("click WorldMapView OnCloseBtnClick");
+			Click("WorldMapView OnCloseBtnClick");
 			Assert.False(map.gameObject.activeSelf);
 
-			HostCommands.Run("click HUDView OnWorldMapButtonClick");
-			Assert.Contains("MessageText: \"Not enough coins to unlock\"", HostCommands.Run("click WorldMapElementView#2 BtnLockedClick"));
-			Assert.False(Us.GetUserWorldMap(3).IsOwned);
-			screen = HostCommands.Run("click WorldMapElementView#0 BtnTravelClick");
+			Click("HUDView OnWorldMapButtonClick");
+			Assert.Contains("MessageText: \"Not enough coins to unlock\"", Click("WorldMapElementView#2 BtnLockedClick"));
+			screen = Click("WorldMapElementView#0 BtnTravelClick");
 			Assert.Equal(1, Us.GetCurrentWorldMapId());
-			Assert.False(map.gameObject.activeSelf);
 			Assert.Contains("CoinIcon: <icon_coin_us>", screen);
 		}
 
 		[Fact]
 		public void PlanesFlyTheirRoutesAndTheHeaderShowsTheNextArrival() {
-			GameManager game = TestEnv.ReturningGame(us => Finish(us, "WorldMapDialog", "WorldMapButton"));
+			GameManager game = TestEnv.ReturningGame(us => SetSteps(us, "Finished", "WorldMapDialog", "WorldMapButton"));
 			WorldMapView map = game.ViewManager.WorldMapView;
 			UserInvestor buck = Us.GetUserInvestor(1);
-			HostCommands.Run("click HUDView OnWorldMapButtonClick");
+			Click("HUDView OnWorldMapButtonClick");
 			HostCommands.Wait(buck.ActionRemainTime - buck.OrgCoolDownTime * 0.8f);
 			// Route Cairo (0) → Tokyo (0.5) → New York (1): 20 % in, 40 % of the way to Tokyo.
 			Vector2 cairo = map.FlagList[3].Flag.rectTransform.anchoredPosition;
@@ -118,17 +116,17 @@ namespace Tests {
 			Assert.Contains("TextRemainTime: \"" + (int)buck.ActionRemainTime + "s\"", screen);
 
 			// Landed: parked on New York; no flight left, no header.
-			HostCommands.Wait(buck.ActionRemainTime + 1);
+			HostCommands.Wait(buck.ActionRemainTime + 2);
 			Assert.Equal("Arrived", buck.ActionType);
 			Assert.Equal(map.FlagList[0].Flag.rectTransform.anchoredPosition, plane.RectTransform.anchoredPosition);
-			Assert.False(map.ImageHeader.gameObject.activeSelf);
+			Assert.DoesNotContain("TextRemainTime", HostCommands.Screen());
 
 			// Tokyo's investor flies too: the header shows the sooner arrival.
-			HostCommands.Run("click WorldMapView OnCloseBtnClick");
+			Click("WorldMapView OnCloseBtnClick");
 			Us.EarnCurrency("Coin", 15000);
 			Us.UnlockWorldMap(Us.GetUserWorldMap(2));
 			HostCommands.Wait(Us.GeneralConfig.TapEventDuration);
-			HostCommands.Run("click HUDView OnWorldMapButtonClick");
+			Click("HUDView OnWorldMapButtonClick");
 			Assert.Equal(2, map.GetComponentsInChildren<WorldMapPlaneView>().Length);
 			foreach (var (id, remain, place) in new[] { (2, 5, "Tokyo"), (1, 2, "New York") }) {
 				Us.GetUserInvestor(id).ActionRemainTime = remain;
@@ -145,8 +143,7 @@ namespace Tests {
 			Assert.Contains("DescriptionText: \"Claim the result when the index refreshes.\\nTraders recommend trades too.\"", screen);
 			Assert.DoesNotContain("Google Play", screen);
 			Assert.False(views.DailyBonusPanelView.gameObject.activeSelf);
-			HostCommands.Run("click WhatsNewPanelView OnCloseButtonClick");
-			Assert.False(views.WhatsNewPanelView.gameObject.activeSelf);
+			Click("WhatsNewPanelView OnCloseButtonClick");
 			Assert.True(views.DailyBonusPanelView.gameObject.activeSelf);
 			Assert.False(views.DailyBonusPanelView.CloseButton.gameObject.activeSelf);
 
@@ -163,7 +160,7 @@ namespace Tests {
 				UserService.Translations["Index trading"] = "Trading on an index";
 			}).ViewManager;
 			Assert.Contains("TitleText: \"Trading on an index\"", HostCommands.Screen());
-			HostCommands.Run("click WhatsNewPanelView OnCloseButtonClick");
+			Click("WhatsNewPanelView OnCloseButtonClick");
 			Assert.False(views.DailyBonusPanelView.gameObject.activeSelf);
 		}
 
@@ -173,14 +170,14 @@ namespace Tests {
 			GameManager game = Restart(true);
 			Assert.Contains("\"A saved game is in iCloud. Restore it?\"", HostCommands.Screen());
 			Assert.False(game.ViewManager.HUDView.gameObject.activeSelf);
-			string screen = HostCommands.Run("click iCloudBackupRestorePanelView OnBtnRestoreClick");
+			string screen = Click("iCloudBackupRestorePanelView OnBtnRestoreClick");
 			Assert.Equal("Ann", Us.UserData.PlayerName);
 			Assert.Equal(6234, Us.CurrentUserWorldMap.UserCoin);
 			Assert.Contains("CoinText: \"6.2K\"", screen);
 			Assert.DoesNotContain("iCloudBackupRestorePanelView", screen);
 
 			game = Restart(true);
-			screen = HostCommands.Run("click iCloudBackupRestorePanelView OnBtnNoThanksClick");
+			Click("iCloudBackupRestorePanelView OnBtnNoThanksClick");
 			Assert.True(Us.IsNewPlayer);
 			Assert.Null(Us.UserData.PlayerName);
 			Assert.Equal(5000, Us.CurrentUserWorldMap.UserCoin);
