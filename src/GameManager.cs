@@ -30,7 +30,8 @@ namespace IXNETEC {
 		}
 
 		private void Awake() {
-			_hasCloudBackup = !File.Exists(SavePath) && iCloudStorage.HasBackup(SaveFileName)
+			// A copy still set aside is an offer the player left unanswered: it is made again.
+			_hasCloudBackup = File.Exists(CloudCopyPath) || !File.Exists(SavePath) && iCloudStorage.HasBackup(SaveFileName)
 				&& iCloudStorage.Restore(SaveFileName, CloudCopyPath);
 			SC.Register(ViewManager);
 			SC.Register(TapjoyManager);
@@ -51,7 +52,7 @@ namespace IXNETEC {
 			ViewManager.CloseAllPanel();
 			ViewManager.HUDView.gameObject.SetActive(false);
 			ViewManager.TutorialListView.Init();
-			if (_userService.IsNewPlayer && _hasCloudBackup) {
+			if (_hasCloudBackup) {
 				ViewManager.iCloudBackupRestorePanelView.Show();
 				ViewManager.iCloudBackupRestorePanelView.Init(OnCloudBackupChoice);
 			} else if (_userService.IsNewPlayer) {

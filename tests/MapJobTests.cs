@@ -176,9 +176,10 @@ namespace Tests {
 			Assert.Contains("CoinText: \"6.2K\"", screen);
 			Assert.DoesNotContain("iCloudBackupRestorePanelView", screen);
 
-			game = Restart(true);
+			// Quitting at the offer keeps it for the next start.
+			Restart(true);
+			game = Restart();
 			Click("iCloudBackupRestorePanelView OnBtnNoThanksClick");
-			Assert.True(Us.IsNewPlayer);
 			Assert.Null(Us.UserData.PlayerName);
 			Assert.Equal(5000, Us.CurrentUserWorldMap.UserCoin);
 			Assert.Equal("Started", Us.GetUserTutorial("AskForNameDialog").ActionType);
