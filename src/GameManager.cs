@@ -55,7 +55,7 @@ namespace IXNETEC {
 			if (_hasCloudBackup) {
 				ViewManager.iCloudBackupRestorePanelView.Show();
 				ViewManager.iCloudBackupRestorePanelView.Init(OnCloudBackupChoice);
-			} else if (_userService.IsNewPlayer) {
+			} else if (_userService.IsNewPlayer || string.IsNullOrEmpty(_userService.UserData.PlayerName)) {
 				StartNewPlayer();
 			} else {
 				StartReturningPlayer();
@@ -80,7 +80,13 @@ namespace IXNETEC {
 
 		private void StartNewPlayer() {
 			SaveSeenVersion();
-			_userService.CheckStartTutorial("AskForNameDialog");
+			if (_userService.IsTutorialFinished("AskForNameDialog")) {
+				// The player left before confirming a name: the name panel comes back.
+				ViewManager.InitGamePanelView.Show(true);
+				ViewManager.InitGamePanelView.Init();
+			} else {
+				_userService.CheckStartTutorial("AskForNameDialog");
+			}
 		}
 
 		private void StartReturningPlayer() {

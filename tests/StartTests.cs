@@ -53,6 +53,16 @@ namespace Tests {
 			Assert.True(userService.IsTutorialFinished("AskForNameDialog"));
 			Assert.DoesNotContain(Dialog("AskForNameDialog"), screen);
 			Assert.Contains("PlayerNameText: []", screen);
+
+			// A player who leaves before confirming a name gets the name panel back.
+			UnityHost.SendApplicationQuit();
+			IXNETEC.Models.UserDatabase.Close();
+			UnityHost.Reset();
+			SC.Clear();
+			Scene.Build();
+			screen = HostCommands.Run("wait 1");
+			Assert.Contains("PlayerNameText: []", screen);
+			Assert.DoesNotContain("HUDView", screen);
 		}
 
 		[Fact]
