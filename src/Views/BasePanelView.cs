@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using DG.Tweening;
 
@@ -20,6 +21,27 @@ namespace IXNETEC.Views {
 			transform.localScale = Vector3.one;
 			gameObject.SetActive(false);
 			ViewManager.UpdateBgOverlay();
+		}
+
+		// Rows built in code, for the lists that have no element prefab: the old rows go, a new one
+		// is a named object under parent, and its parts named children.
+		protected static void ClearRows(List<GameObject> rows) {
+			foreach (GameObject old in rows) {
+				old.transform.SetParent(null);
+				Destroy(old);
+			}
+			rows.Clear();
+		}
+		protected static GameObject AddRow(List<GameObject> rows, Transform parent, string name) {
+			GameObject row = new GameObject(name);
+			row.transform.SetParent(parent);
+			rows.Add(row);
+			return row;
+		}
+		protected static T AddChild<T>(GameObject row, string name) where T : Component {
+			GameObject child = new GameObject(name);
+			child.transform.SetParent(row.transform);
+			return child.AddComponent<T>();
 		}
 	}
 }

@@ -17,11 +17,7 @@ namespace IXNETEC.Views {
 
 		public void Init() {
 			_opened = true;
-			foreach (GameObject old in Rows) {
-				old.transform.SetParent(null);
-				Destroy(old);
-			}
-			Rows.Clear();
+			ClearRows(Rows);
 			IEnumerable<Skill> skills = UserService.GetSkillListByWorldMapSkillType(null).Concat(UserService.GetSkillListByWorldMapSkillType("Player_Unique"));
 			foreach (Skill skill in skills) {
 				UserSkill userSkill = UserService.GetUserSkill(skill.SkillId);
@@ -29,19 +25,11 @@ namespace IXNETEC.Views {
 				if (userSkill.Level == 0) {
 					continue;
 				}
-				GameObject row = new GameObject("Skill_" + skill.SkillId);
-				row.transform.SetParent(SkillElementGrid.transform);
+				GameObject row = AddRow(Rows, SkillElementGrid.transform, "Skill_" + skill.SkillId);
 				AddChild<Image>(row, "Icon").sprite = ViewManager.IconAtlas.GetSprite(skill.Icon);
 				AddChild<Text>(row, "Name").text = UserService.GetTranslatedMessage(skill.Name);
 				AddChild<Text>(row, "Level").text = UserService.GetTranslatedMessage("Lv.") + " " + userSkill.Level;
-				Rows.Add(row);
 			}
-		}
-
-		private static T AddChild<T>(GameObject row, string name) where T : Component {
-			GameObject child = new GameObject(name);
-			child.transform.SetParent(row.transform);
-			return child.AddComponent<T>();
 		}
 
 		public void OnCloseButtonClick() {

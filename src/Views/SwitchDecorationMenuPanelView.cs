@@ -20,28 +20,16 @@ namespace IXNETEC.Views {
 		public void Init(UserDecorationType slot) {
 			UserDecorationType = slot;
 			Decorations = UserService.GetDecorationList(slot.DecorationType);
-			foreach (GameObject old in Rows) {
-				old.transform.SetParent(null);
-				Destroy(old);
-			}
-			Rows.Clear();
+			ClearRows(Rows);
 			for (int i = 0; i < Decorations.Count; i++) {
-				GameObject row = new GameObject("Decoration" + i);
-				row.transform.SetParent(DecorationElementGrid.transform);
+				GameObject row = AddRow(Rows, DecorationElementGrid.transform, "Decoration" + i);
 				Image image = AddChild<Image>(row, "Image");
 				image.sprite = ViewManager.GetDecorationSprite(Decorations[i]);
 				image.GetComponent<RectTransform>().SetSize(Converters.GetSpriteResize(image.sprite, 24, 24));
 				AddChild<Text>(row, "Name");
 				AddChild<Text>(row, "Status");
-				Rows.Add(row);
 			}
 			UpdateTranslateText();
-		}
-
-		private static T AddChild<T>(GameObject row, string name) where T : Component {
-			GameObject child = new GameObject(name);
-			child.transform.SetParent(row.transform);
-			return child.AddComponent<T>();
 		}
 
 		/// <summary>Each row's name, and "Equipped", "Owned" or the price.</summary>

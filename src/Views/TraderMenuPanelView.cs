@@ -18,15 +18,10 @@ namespace IXNETEC.Views {
 
 		public void Init() {
 			_opened = true;
-			foreach (GameObject old in Rows) {
-				old.transform.SetParent(null);
-				Destroy(old);
-			}
-			Rows.Clear();
+			ClearRows(Rows);
 			for (int spot = 1; spot <= UserService.GeneralConfig.MaxTraderSpot; spot++) {
 				UserTrader userTrader = UserService.GetUserTraderBySpot(spot);
-				GameObject row = new GameObject("Spot" + spot);
-				row.transform.SetParent(TraderElementGrid.transform);
+				GameObject row = AddRow(Rows, TraderElementGrid.transform, "Spot" + spot);
 				Image head = AddChild<Image>(row, "Head");
 				head.gameObject.SetActive(userTrader != null);
 				Text name = AddChild<Text>(row, "Name");
@@ -35,16 +30,9 @@ namespace IXNETEC.Views {
 					head.sprite = ViewManager.GetHeadSprite(userTrader.Trader);
 					name.text = UserService.GetTranslatedMessage(userTrader.Trader.Name);
 				}
-				Rows.Add(row);
 			}
 			ScrollRect.verticalNormalizedPosition = 1f;
 			UpdateTraderCount();
-		}
-
-		private static T AddChild<T>(GameObject row, string name) where T : Component {
-			GameObject child = new GameObject(name);
-			child.transform.SetParent(row.transform);
-			return child.AddComponent<T>();
 		}
 
 		/// <summary>Owned traders against the spots, e.g. "2/4".</summary>
