@@ -29,9 +29,8 @@ namespace IXNETEC.Services {
 		}
 
 		partial void LoadDailyBonus () {
-			UserDatabase.CreateTable<UserDailyBonus> ();
 			UserDatabase.CreateTable<UserSkillBuff> ();
-			UserDailyBonus = UserDatabase.Load<UserDailyBonus> ().FirstOrDefault () ?? new UserDailyBonus { UserDailyBonusId = 1 };
+			UserDailyBonus = LoadRows (x => x.UserDailyBonusId, new[] { 1 }, id => new UserDailyBonus { UserDailyBonusId = id })[1];
 			_userSkillBuffList = UserDatabase.Load<UserSkillBuff> ();
 			GotDailyBonusTimestamp = true;
 		}

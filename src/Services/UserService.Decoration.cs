@@ -17,7 +17,6 @@ namespace IXNETEC.Services {
 		partial void LoadDecoration () {
 			UserDatabase.CreateTable<UserDecorationType> ();
 			UserDatabase.CreateTable<UserDecoration> ();
-			UserDatabase.CreateTable<UserDecorationTrader> ();
 			_ownedDecorationIds = new HashSet<int> (UserDatabase.Load<UserDecoration> ().Select (x => x.DecorationId));
 			_userDecorationTypes = UserDatabase.Load<UserDecorationType> ();
 			foreach (WorldMap worldMap in Data.WorldMaps) {
@@ -35,11 +34,7 @@ namespace IXNETEC.Services {
 			foreach (UserDecorationType slot in _userDecorationTypes) {
 				slot.Decoration = Data.Decorations.FirstOrDefault (x => x.DecorationId == slot.DecorationId);
 			}
-			_userDecorationTrader = UserDatabase.Load<UserDecorationTrader> ().FirstOrDefault ();
-			if (_userDecorationTrader == null) {
-				_userDecorationTrader = new UserDecorationTrader { UserDecorationTraderId = 1, ActionType = "Cooldown", ActionRemainTime = Data.GeneralConfig.DecorationTraderCooldownTime };
-				UserDatabase.Save (_userDecorationTrader);
-			}
+			_userDecorationTrader = LoadRows (x => x.UserDecorationTraderId, new[] { 1 }, id => new UserDecorationTrader { UserDecorationTraderId = id, ActionType = "Cooldown", ActionRemainTime = GeneralConfig.DecorationTraderCooldownTime })[1];
 		}
 
 		/// <summary>The salesman waits DecorationTraderCooldownTime, then stays DecorationTraderPeriod, then leaves again.</summary>

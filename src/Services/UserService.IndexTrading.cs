@@ -37,33 +37,31 @@ namespace IXNETEC.Services {
 		}
 
 		partial void LoadIndexTrading () {
-			UserDatabase.CreateTable<UserIndexChart> ();
-			UserDatabase.CreateTable<UserIndexCompany> ();
 			IndexChartPatternToTypeDict = Data.IndexChartPatterns.ToDictionary (x => x.PatternId, x => x.PatternType);
-			_userIndexCharts = UserDatabase.Load<UserIndexChart> ().ToDictionary (x => x.WorldMapId);
-			foreach (var worldMap in Data.WorldMaps.Where (x => !_userIndexCharts.ContainsKey (x.WorldMapId))) {
-				var chart = new UserIndexChart { WorldMapId = worldMap.WorldMapId, RemainRefreshTime = GeneralConfig.IndexChartRefreshInterval };
-				chart.ChartIndex7 = chart.ChartIndex8 = chart.ChartIndex9 = chart.ChartIndexCurrent = (IndexChartMax + IndexChartMin) / 2;
-				var last = chart.ChartIndexCurrent;
-				for (var i = 0; i < NextChartPointCount; i++) {
-					chart.NextChartIndexPoints.Add (last = GenerateNextIndextPoint (last, chart));
-				}
-				_userIndexCharts[chart.WorldMapId] = chart;
-				UserDatabase.Save (chart);
+			_userIndexCharts = LoadRows (x => x.WorldMapId, Data.WorldMaps.Select (x => x.WorldMapId), NewUserIndexChart);
+			var indexCompanies = Data.IndexCompanies.OrderBy (x => x.IndexCompanyId).ToDictionary (x => x.IndexCompanyId);
+			UserIndexCompanyList = LoadRows (x => x.IndexCompanyId, indexCompanies.Keys, id => {
+				var company = new UserIndexCompany { IndexCompanyId = id, IsUnlocked = indexCompanies[id].UnlockAmount == 0 };
+				StartIndexCompanyOffer (company);
+				return company;
+			}).Values.OrderBy (x => x.IndexCompanyId).ToList ();
+			foreach (var company in UserIndexCompanyList) {
+				company.IndexCompany = indexCompanies[company.IndexCompanyId];
+				company.CurrentIndexRecommendation = Data.IndexRecommendationConfigs.First (x => x.IndexRecommendationConfigId == company.IndexRecommendationConfigId);
 			}
-			var saved = UserDatabase.Load<UserIndexCompany> ().ToDictionary (x => x.IndexCompanyId);
-			UserIndexCompanyList = new List<UserIndexCompany> ();
-			foreach (var indexCompany in Data.IndexCompanies.OrderBy (x => x.IndexCompanyId)) {
-				UserIndexCompany company;
-				if (saved.TryGetValue (indexCompany.IndexCompanyId, out company)) {
-					company.IndexCompany = indexCompany;
-					company.CurrentIndexRecommendation = Data.IndexRecommendationConfigs.First (x => x.IndexRecommendationConfigId == company.IndexRecommendationConfigId);
-				} else {
-					company = new UserIndexCompany { IndexCompanyId = indexCompany.IndexCompanyId, IndexCompany = indexCompany, IsUnlocked = indexCompany.UnlockAmount == 0 };
-					StartIndexCompanyOffer (company);
-				}
-				UserIndexCompanyList.Add (company);
+		}
+
+		/// <summary>
+		/// A new office's chart: flat at the middle of the range, its next points drawn ahead.
+		/// </summary>
+		UserIndexChart NewUserIndexChart (int worldMapId) {
+			var chart = new UserIndexChart { WorldMapId = worldMapId, RemainRefreshTime = GeneralConfig.IndexChartRefreshInterval };
+			chart.ChartIndex7 = chart.ChartIndex8 = chart.ChartIndex9 = chart.ChartIndexCurrent = (IndexChartMax + IndexChartMin) / 2;
+			var last = chart.ChartIndexCurrent;
+			for (var i = 0; i < NextChartPointCount; i++) {
+				chart.NextChartIndexPoints.Add (last = GenerateNextIndextPoint (last, chart));
 			}
+			return chart;
 		}
 
 		partial void TickIndexTrading () {
@@ -142,8 +140,7 @@ namespace IXNETEC.Services {
 		/// </summary>
 		void StartIndexCompanyOffer (UserIndexCompany company) {
 			var recommendations = Data.IndexRecommendationConfigs.Where (x => x.IndexCompanyId == company.IndexCompanyId).ToList ();
-			var pick = UnityEngine.Random.value * recommendations.Sum (x => x.AppearChance);
-			var recommendation = recommendations.First (x => (pick -= x.AppearChance) < 0 || x == recommendations.Last ());
+			var recommendation = PickByChance (recommendations, x => x.AppearChance);
 			company.IndexRecommendationConfigId = recommendation.IndexRecommendationConfigId;
 			company.CurrentIndexRecommendation = recommendation;
 			company.State = "Idle";
@@ -191,7 +188,7 @@ namespace IXNETEC.Services {
 		}
 
 		public long GetInvestedAmount (UserIndexCompany company) {
-			return company.OwnedLots * (long)(company.CurrentIndexRecommendation.IndexTradingPrice * company.IndexCompany.PriceMultiplier);
+			return company.OwnedLots * GetLotPrice (company);
 		}
 
 		/// <summary>

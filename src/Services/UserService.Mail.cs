@@ -20,13 +20,11 @@ namespace IXNETEC.Services {
 		}
 
 		partial void LoadMail () {
-			UserDatabase.CreateTable<UserMail> ();
-			_userMails = UserDatabase.Load<UserMail> ();
-			if (_userMails.Count == 0) {
-				var userMail = new UserMail { UserMailId = 1 };
-				_userMails.Add (userMail);
+			_userMails = LoadRows (x => x.UserMailId, new[] { 1 }, id => {
+				var userMail = new UserMail { UserMailId = id };
 				StartMailCooldown (userMail);
-			}
+				return userMail;
+			}).Values.ToList ();
 			foreach (var userMail in _userMails) {
 				userMail.Mail = Data.Mails.FirstOrDefault (x => x.MailId == userMail.MailId);
 			}
@@ -36,8 +34,7 @@ namespace IXNETEC.Services {
 			foreach (var userMail in _userMails.Where (x => x.ActionType == MailActionType.Cooldown)) {
 				userMail.RemainTime--;
 				if (userMail.RemainTime <= 0) {
-					var pick = UnityEngine.Random.value * Data.Mails.Sum (x => x.Chance);
-					userMail.Mail = Data.Mails.First (x => (pick -= x.Chance) < 0 || x == Data.Mails.Last ());
+					userMail.Mail = PickByChance (Data.Mails, x => x.Chance);
 					userMail.MailId = userMail.Mail.MailId;
 					userMail.AdsWatched = false;
 					userMail.ActionType = MailActionType.Present;

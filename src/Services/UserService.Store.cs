@@ -27,20 +27,14 @@ namespace IXNETEC.Services {
 
 		partial void LoadStore () {
 			UserDatabase.CreateTable<UserStoreProduct> ();
-			UserDatabase.CreateTable<UserStoreProductBundle> ();
 			UserDatabase.CreateTable<UserBuff> ();
 			UserBuffList = UserDatabase.Load<UserBuff> ();
 			_userStoreProducts = UserDatabase.Load<UserStoreProduct> ().ToDictionary (x => x.StoreProductId);
-			_userStoreProductBundles = UserDatabase.Load<UserStoreProductBundle> ().ToDictionary (x => x.StoreProductId);
 			// Each "Bundle" product is offered once, for its CooldownTime, from the first start on.
-			foreach (StoreProduct product in Data.StoreProducts.Where (x => x.ProductType == "Bundle")) {
-				UserStoreProductBundle offer;
-				if (!_userStoreProductBundles.TryGetValue (product.StoreProductId, out offer)) {
-					offer = new UserStoreProductBundle { StoreProductId = product.StoreProductId, RemainTime = product.CooldownTime };
-					_userStoreProductBundles.Add (offer.StoreProductId, offer);
-					UserDatabase.Save (offer);
-				}
-				offer.StoreProduct = product;
+			var bundles = Data.StoreProducts.Where (x => x.ProductType == "Bundle").ToDictionary (x => x.StoreProductId);
+			_userStoreProductBundles = LoadRows (x => x.StoreProductId, bundles.Keys, id => new UserStoreProductBundle { StoreProductId = id, RemainTime = bundles[id].CooldownTime });
+			foreach (UserStoreProductBundle offer in _userStoreProductBundles.Values) {
+				offer.StoreProduct = bundles[offer.StoreProductId];
 			}
 		}
 

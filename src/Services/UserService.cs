@@ -172,6 +172,14 @@ namespace IXNETEC.Services {
 			return rows;
 		}
 
+		/// <summary>
+		/// A row drawn with the weights chance gives them (the last one when rounding leaves none).
+		/// </summary>
+		private static T PickByChance<T> (List<T> rows, Func<T, float> chance) {
+			var pick = UnityEngine.Random.value * rows.Sum (chance);
+			return rows.First (x => (pick -= chance (x)) < 0 || Equals (x, rows.Last ()));
+		}
+
 		public void CommitDatabase () {
 			UserDatabase.Commit ();
 		}
@@ -209,8 +217,7 @@ namespace IXNETEC.Services {
 
 		#region Translation and icons
 		public string GetTranslatedMessage (string key) {
-			string text;
-			return key != null && Translations.TryGetValue (key, out text) ? text : key;
+			return key == null ? null : key.GetTranslatedMessage ();
 		}
 
 		public string GetCurrencyIconName (string currencyType) {
