@@ -63,11 +63,7 @@ namespace Tests {
 			Assert.DoesNotContain ("DailyBonusPanelView", HostCommands.Run ("click DailyBonusPanelView OnCloseBtnClick"));
 
 			// Back the same day: no claim at start.
-			UnityHost.SendApplicationQuit ();
-			UserDatabase.Close ();
-			UnityHost.Reset ();
-			SC.Clear ();
-			Scene.Build ();
+			TestEnv.Restart ();
 			HostCommands.Wait (5f);
 			Assert.Null (HostCommands.Find ("DailyBonusPanelView"));
 			Assert.Equal (1, SC.Resolve<UserService> ().UserDailyBonus.LastDailyBonusId);

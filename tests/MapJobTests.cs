@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using Host;
 using IXNETEC;
@@ -31,16 +30,9 @@ namespace Tests {
 			us.UpdateEnableFlags();
 		}
 
-		// Quits and starts again on the same folders; a new install has lost the device's save.
+		// A restart; beforeStart runs before the first frame.
 		static GameManager Restart(bool newInstall = false, Action beforeStart = null) {
-			UnityHost.SendApplicationQuit();
-			UserDatabase.Close();
-			if (newInstall) {
-				Directory.Delete(Application.persistentDataPath, true);
-			}
-			UnityHost.Reset();
-			SC.Clear();
-			GameManager game = Scene.Build();
+			GameManager game = TestEnv.Restart(newInstall);
 			beforeStart?.Invoke();
 			UnityHost.RunFrame(HostCommands.FrameSeconds);
 			return game;

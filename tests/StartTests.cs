@@ -55,11 +55,7 @@ namespace Tests {
 			Assert.Contains("PlayerNameText: []", screen);
 
 			// A player who leaves before confirming a name gets the name panel back.
-			UnityHost.SendApplicationQuit();
-			IXNETEC.Models.UserDatabase.Close();
-			UnityHost.Reset();
-			SC.Clear();
-			Scene.Build();
+			TestEnv.Restart();
 			screen = HostCommands.Run("wait 1");
 			Assert.Contains("PlayerNameText: []", screen);
 			Assert.DoesNotContain("HUDView", screen);

@@ -38,6 +38,19 @@ namespace Tests {
 			return userService;
 		}
 
+		/// Quits and builds the scene again over the same folders, as a restart does; a new install
+		/// has also lost the device's save. The first frame is the caller's.
+		public static GameManager Restart (bool newInstall = false) {
+			UnityHost.SendApplicationQuit ();
+			UserDatabase.Close ();
+			if (newInstall) {
+				Directory.Delete (Application.persistentDataPath, true);
+			}
+			UnityHost.Reset ();
+			SC.Clear ();
+			return Scene.Build ();
+		}
+
 		/// A returning player past the tutorial (the world map and Spooky steps left, as the skip
 		/// leaves them), started in the host's scene. prepare changes the save before it is
 		/// committed; closePanels closes what the start opened (what's new, the daily bonus).
@@ -57,10 +70,7 @@ namespace Tests {
 				prepare (userService);
 			}
 			userService.CommitDatabase ();
-			UserDatabase.Close ();
-			UnityHost.Reset ();
-			SC.Clear ();
-			GameManager game = Scene.Build ();
+			GameManager game = Restart ();
 			UnityHost.RunFrame (HostCommands.FrameSeconds);
 			if (closePanels) {
 				game.ViewManager.CloseAllPanel ();
