@@ -33,7 +33,6 @@ namespace UnityEngine.UI {
 
 	public class Image : Graphic {
 		public Sprite sprite;
-		public float fillAmount = 1f;
 		public void SetNativeSize() {
 			if (sprite != null) {
 				rectTransform.sizeDelta = new Vector2(sprite.rect.width, sprite.rect.height);
@@ -57,8 +56,6 @@ namespace UnityEngine.UI {
 	}
 	public class VerticalLayoutGroup : LayoutGroup {
 	}
-	public class HorizontalLayoutGroup : LayoutGroup {
-	}
 	public class GridLayoutGroup : LayoutGroup {
 	}
 
@@ -69,7 +66,6 @@ namespace UnityEngine.UI {
 	public class ScrollRect : UIBehaviour {
 		public RectTransform content;
 		public float verticalNormalizedPosition = 1f;
-		public float horizontalNormalizedPosition;
 	}
 
 	public class GraphicRaycaster : UIBehaviour {

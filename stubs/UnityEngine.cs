@@ -395,17 +395,8 @@ namespace UnityEngine {
 			}
 			return co;
 		}
-		public void StopCoroutine(Coroutine routine) {
-			Stop(c => c == routine);
-		}
-		public void StopCoroutine(IEnumerator routine) {
-			Stop(c => c.root == routine);
-		}
 		public void StopAllCoroutines() {
-			Stop(c => true);
-		}
-		void Stop(Func<Coroutine, bool> which) {
-			foreach (Coroutine c in UnityHost.coroutines.Where(c => c.owner == (object)this && which(c)).ToList()) {
+			foreach (Coroutine c in UnityHost.coroutines.Where(c => c.owner == (object)this).ToList()) {
 				c.done = true;
 				UnityHost.coroutines.Remove(c);
 			}
@@ -430,7 +421,7 @@ namespace UnityEngine {
 				objects.Clear();
 				coroutines.Clear();
 				pending.Clear();
-				Time.time = Time.deltaTime = Time.unscaledDeltaTime = 0;
+				Time.time = Time.deltaTime = 0;
 				Time.frameCount = 0;
 				PlayerPrefs.store = null;
 				EventSystems.EventSystem.current = null;
@@ -441,7 +432,7 @@ namespace UnityEngine {
 		public static void RunFrame(float seconds) {
 			DestroyPending(); // Destroy calls made between frames belong to the frame before
 			Time.frameCount++;
-			Time.deltaTime = Time.unscaledDeltaTime = seconds;
+			Time.deltaTime = seconds;
 			Time.time += seconds;
 			List<Behaviour> live = objects.SelectMany(g => g.comps).OfType<Behaviour>().Where(b => b.isActiveAndEnabled).ToList();
 			foreach (Behaviour b in live) {
@@ -551,7 +542,6 @@ namespace UnityEngine {
 	public static class Time {
 		public static float time { get; internal set; }
 		public static float deltaTime { get; internal set; }
-		public static float unscaledDeltaTime { get; internal set; }
 		public static int frameCount { get; internal set; }
 	}
 
@@ -560,24 +550,13 @@ namespace UnityEngine {
 		public const float Deg2Rad = PI / 180f;
 		public const float Rad2Deg = 180f / PI;
 		public static float Abs(float f) => Math.Abs(f);
-		public static int Abs(int i) => Math.Abs(i);
 		public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
-		public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
 		public static float Clamp01(float v) => Clamp(v, 0f, 1f);
-		public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
-		public static float Max(float a, float b) => Math.Max(a, b);
-		public static int Max(int a, int b) => Math.Max(a, b);
-		public static float Min(float a, float b) => Math.Min(a, b);
-		public static int Min(int a, int b) => Math.Min(a, b);
-		public static float Round(float f) => (float)Math.Round(f);
 		public static int RoundToInt(float f) => (int)Math.Round(f);
-		public static int FloorToInt(float f) => (int)Math.Floor(f);
-		public static int CeilToInt(float f) => (int)Math.Ceiling(f);
 		public static float Sin(float f) => (float)Math.Sin(f);
 		public static float Cos(float f) => (float)Math.Cos(f);
 		public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
 		public static float Sqrt(float f) => (float)Math.Sqrt(f);
-		public static bool Approximately(float a, float b) => Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), float.Epsilon * 8);
 	}
 
 	public struct Vector2 {
@@ -587,15 +566,8 @@ namespace UnityEngine {
 			this.y = y;
 		}
 		public static Vector2 zero => new Vector2(0, 0);
-		public static Vector2 one => new Vector2(1, 1);
 		public static Vector2 left => new Vector2(-1, 0);
-		public static Vector2 right => new Vector2(1, 0);
-		public static Vector2 up => new Vector2(0, 1);
-		public static Vector2 down => new Vector2(0, -1);
 		public float magnitude => Mathf.Sqrt(x * x + y * y);
-		public Vector2 normalized => magnitude > 1e-5f ? this / magnitude : zero;
-		public static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;
-		public static Vector2 Lerp(Vector2 a, Vector2 b, float t) => a + (b - a) * Mathf.Clamp01(t);
 		// Unsigned angle in degrees.
 		public static float Angle(Vector2 from, Vector2 to) {
 			float d = from.magnitude * to.magnitude;
@@ -624,7 +596,6 @@ namespace UnityEngine {
 		public static Vector3 up => new Vector3(0, 1, 0);
 		public float magnitude => Mathf.Sqrt(x * x + y * y + z * z);
 		public Vector3 normalized => magnitude > 1e-5f ? this / magnitude : zero;
-		public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
 		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => a + (b - a) * Mathf.Clamp01(t);
 		public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
 		public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
@@ -680,8 +651,6 @@ namespace UnityEngine {
 			this.a = a;
 		}
 		public static Color white => new Color(1, 1, 1);
-		public static Color black => new Color(0, 0, 0);
-		public static Color clear => new Color(0, 0, 0, 0);
 	}
 
 	public struct Rect {
@@ -794,7 +763,6 @@ namespace UnityEngine {
 	public static class PlayerPrefs {
 		internal sealed class Store {
 			public Dictionary<string, int> Ints { get; set; } = new Dictionary<string, int>();
-			public Dictionary<string, float> Floats { get; set; } = new Dictionary<string, float>();
 			public Dictionary<string, string> Strings { get; set; } = new Dictionary<string, string>();
 		}
 		internal static Store store;
@@ -805,25 +773,16 @@ namespace UnityEngine {
 			DeleteKey(key);
 			S.Ints[key] = value;
 		}
-		public static void SetFloat(string key, float value) {
-			DeleteKey(key);
-			S.Floats[key] = value;
-		}
 		public static void SetString(string key, string value) {
 			DeleteKey(key);
 			S.Strings[key] = value;
 		}
 		public static int GetInt(string key, int defaultValue = 0) => S.Ints.TryGetValue(key, out int v) ? v : defaultValue;
-		public static float GetFloat(string key, float defaultValue = 0f) => S.Floats.TryGetValue(key, out float v) ? v : defaultValue;
 		public static string GetString(string key, string defaultValue = "") => S.Strings.TryGetValue(key, out string v) ? v : defaultValue;
-		public static bool HasKey(string key) => S.Ints.ContainsKey(key) || S.Floats.ContainsKey(key) || S.Strings.ContainsKey(key);
+		public static bool HasKey(string key) => S.Ints.ContainsKey(key) || S.Strings.ContainsKey(key);
 		public static void DeleteKey(string key) {
 			S.Ints.Remove(key);
-			S.Floats.Remove(key);
 			S.Strings.Remove(key);
-		}
-		public static void DeleteAll() {
-			store = new Store();
 		}
 		public static void Save() {
 			File.WriteAllText(PrefsFile, JsonSerializer.Serialize(S));
