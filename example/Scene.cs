@@ -3,7 +3,9 @@ using System.Linq;
 using AssemblyCSharp;
 using IXNETEC;
 using IXNETEC.Business;
+using IXNETEC.Services;
 using IXNETEC.Views;
+using Melsatra;
 using TapjoyUnity;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -17,8 +19,8 @@ namespace Host {
 	/// </summary>
 	public static class Scene {
 		public static GameManager Build() {
-			GameData data = GameData.Load();
 			GameManager gameManager = new GameObject("GameManager").AddComponent<GameManager>();
+			GameData data = SC.Resolve<UserService>().Data;
 			ViewManager views = gameManager.ViewManager;
 			views.IconAtlas = new SpriteAtlas { name = "IconAtlas" };
 			views.MapAtlas = new SpriteAtlas { name = "MapAtlas" };
