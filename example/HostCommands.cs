@@ -74,13 +74,14 @@ namespace Host {
 			if (method == null) {
 				return "(" + words[0] + " has no method " + words[1] + (given > 0 ? " taking an argument)" : ")");
 			}
-			// On<X>Click is wired to the view's button <X> (its field, else a button of that name in it): a hidden or disabled one can't be clicked.
-			string buttonName = words[1].StartsWith("On") && words[1].EndsWith("Click") ? words[1][2..^5] : "";
-			object button = target.GetType().GetField(buttonName)?.GetValue(target);
+			// On<X>Click and <X>Click are wired to the view's button <X> (its field, or with Btn written Button, else a button of that
+			// name in it): a hidden or disabled one can't be clicked.
+			string buttonName = words[1].EndsWith("Click") ? words[1][(words[1].StartsWith("On") ? 2 : 0)..^5] : "";
+			object button = (target.GetType().GetField(buttonName) ?? target.GetType().GetField(buttonName.Replace("Btn", "Button")))?.GetValue(target);
 			GameObject buttonObject = button as GameObject ?? (button as Component)?.gameObject
 				?? target.GetComponentsInChildren<Button>(true).FirstOrDefault(b => b.name == buttonName)?.gameObject;
 			if (buttonObject != null && (!buttonObject.activeInHierarchy || button is Selectable { interactable: false })) {
-				return "(" + buttonName + " is not shown: click ignored)";
+				return "(" + buttonObject.name + " is not shown: click ignored)";
 			}
 			object[] args = method.GetParameters().Select((p, i) => i < given ? Parse(words[2], p.ParameterType) : Type.Missing).ToArray();
 			method.Invoke(target, BindingFlags.DoNotWrapExceptions, null, args, null);

@@ -33,6 +33,10 @@ namespace Host {
 			views.InitGamePanelView.ConfirmButton.gameObject.SetActive(false);
 			views.StoreProductBundlePanelView.BundleNameText.text = "Special offer";
 			Child<Text>(views.iCloudBackupRestorePanelView.gameObject, "Message").text = "A saved game is in iCloud. Restore it?";
+			Child<Button>(views.iCloudBackupRestorePanelView.gameObject, "BtnRestore");
+			Child<Button>(views.iCloudBackupRestorePanelView.gameObject, "BtnNoThanks");
+			// The HUD's bundle offer countdown shows on its button.
+			Nest(views.HUDView.BundleOfferButton, views.HUDView.BundleOfferRemainText);
 
 			// The mail panel: each reward's parts in its container; the ad variant's watch button, the other's confirm.
 			MailRewardPanelView mail = views.MailRewardPanelView;

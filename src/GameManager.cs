@@ -24,7 +24,7 @@ namespace IXNETEC {
 		private string SavePath {
 			get { return Path.Combine(Application.persistentDataPath, SaveFileName); }
 		}
-		// A new player's iCloud copy is set aside before Load, whose commits upload the new save over it.
+		// A new player's iCloud copy is set aside before Load; while it stays, commits upload nothing over it.
 		private string CloudCopyPath {
 			get { return SavePath + ".icloud"; }
 		}
@@ -68,10 +68,11 @@ namespace IXNETEC {
 				UserDatabase.Close();
 				File.Copy(CloudCopyPath, SavePath, true);
 				File.Delete(CloudCopyPath);
+				_hasCloudBackup = false;
 				LoadUserService();
 				ViewManager.TutorialListView.ClearDisposables();
-				ViewManager.TutorialListView.Init();
-				StartReturningPlayer();
+				// The restored save starts as it would on the device that made it.
+				Start();
 			} else {
 				File.Delete(CloudCopyPath);
 				StartNewPlayer();

@@ -46,12 +46,16 @@ namespace Tests {
 			screen = HostCommands.Run("click SwitchDecorationMenuPanelView OnDecorationSelectClick 1");
 			Assert.DoesNotContain("SwitchDecorationMenuPanelView", screen);
 			Assert.Contains("DecorationNameText: \"Oak Desk\"", screen);
+			// A gem-bought decoration is logged; the coin-bought desk was not.
+			HostCommands.Run("click DecorationElementView#0 OnSwitchButtonClick");
+			HostCommands.Run("click SwitchDecorationMenuPanelView OnDecorationSelectClick 1");
+			Assert.Equal(new[] { "get_decoration_202" }, Tapjoy.TrackedEvents.Where(x => x.StartsWith("get_decoration_")));
 			Assert.Contains("\"Travelling salesman arrived\"", HostCommands.Run("wait 30"));
 
 			HostCommands.Run("click HUDView OnWorldMapButtonClick");
-			HostCommands.Run("click WorldMapElementView#1 BtnUnlockClick");
+			// The menu, open while the office changes, closes; opened again, it shows the new office's rows.
+			Assert.DoesNotContain("DecorationMenuPanelView", HostCommands.Run("click WorldMapElementView#1 BtnUnlockClick"));
 			Assert.Equal(2, SC.Resolve<UserService>().GetCurrentWorldMapId());
-			HostCommands.Run(OpenMenu);
 			screen = HostCommands.Run(OpenMenu);
 			Assert.Equal(6, Regex.Matches(screen, "DecorationTypeText").Count);
 			Assert.Contains("DecorationNameText: \"Plain Desk\"", screen);
@@ -76,6 +80,14 @@ namespace Tests {
 			Assert.DoesNotContain("MailButton", HostCommands.Run("click MailRewardPanelView OnConfirmButtonClick"));
 			Assert.Equal(gems + 3, us.UserData.UserGem);
 			MailEvents("mail_watchvideogem_", "show", "tapclaim", "tap");
+
+			// A skill mail is a video-bonus mail.
+			HostCommands.Wait(us.GeneralConfig.MailCooldownTime);
+			Present(us, MailType.MajorTrade);
+			Assert.Contains("WatchButton", HostCommands.Run(OpenMail));
+			HostCommands.Run("click MailRewardPanelView OnWatchButtonClick");
+			HostCommands.Run("click MailRewardPanelView OnConfirmButtonClick");
+			Assert.Equal(new[] { "show", "tapclaim", "tap" }.Select(x => "mail_watchvideobonus_" + x), Tapjoy.TrackedEvents.Where(x => x.StartsWith("mail_")).Skip(3));
 		}
 
 		[Fact]

@@ -83,6 +83,8 @@ namespace Tests {
 			Assert.False(map.gameObject.activeSelf);
 
 			Click("HUDView OnWorldMapButtonClick");
+			Assert.Contains("(BtnUnlock is not shown: click ignored)", Click("WorldMapElementView#2 BtnUnlockClick"));
+			Assert.DoesNotContain("reach_spooky_unlock", Tapjoy.TrackedEvents);
 			Assert.Contains("MessageText: \"Not enough coins to unlock\"", Click("WorldMapElementView#2 BtnLockedClick"));
 			screen = Click("WorldMapElementView#0 BtnTravelClick");
 			Assert.Equal(1, Us.GetCurrentWorldMapId());
@@ -137,7 +139,7 @@ namespace Tests {
 			Assert.False(views.DailyBonusPanelView.gameObject.activeSelf);
 			Click("WhatsNewPanelView OnCloseButtonClick");
 			Assert.True(views.DailyBonusPanelView.gameObject.activeSelf);
-			Assert.False(views.DailyBonusPanelView.CloseButton.gameObject.activeSelf);
+			Assert.Contains("(CloseButton is not shown: click ignored)", Click("DailyBonusPanelView OnCloseBtnClick"));
 
 			// Same version: the daily bonus at once, claimed in claim mode.
 			views = Restart().ViewManager;
@@ -159,10 +161,15 @@ namespace Tests {
 		[Fact]
 		public void NewInstallRestoresTheICloudCopyOrStartsANewGame() {
 			TestEnv.ReturningGame(us => us.EarnCurrency("Coin", 1234));
+			// An offer left unanswered leaves the iCloud copy as it was for a later install.
+			Restart(true);
 			GameManager game = Restart(true);
-			Assert.Contains("\"A saved game is in iCloud. Restore it?\"", HostCommands.Screen());
+			string screen = HostCommands.Screen();
+			Assert.Contains("\"A saved game is in iCloud. Restore it?\"", screen);
+			Assert.Contains("BtnRestore: (button)", screen);
+			Assert.Contains("BtnNoThanks: (button)", screen);
 			Assert.False(game.ViewManager.HUDView.gameObject.activeSelf);
-			string screen = Click("iCloudBackupRestorePanelView OnBtnRestoreClick");
+			screen = Click("iCloudBackupRestorePanelView OnBtnRestoreClick");
 			Assert.Equal("Ann", Us.UserData.PlayerName);
 			Assert.Equal(6234, Us.CurrentUserWorldMap.UserCoin);
 			Assert.Contains("CoinText: \"6.2K\"", screen);
@@ -175,6 +182,12 @@ namespace Tests {
 			Assert.Null(Us.UserData.PlayerName);
 			Assert.Equal(5000, Us.CurrentUserWorldMap.UserCoin);
 			Assert.Equal("Started", Us.GetUserTutorial("AskForNameDialog").ActionType);
+			Assert.False(game.ViewManager.HUDView.gameObject.activeSelf);
+
+			// That nameless game, restored on a new install, goes on at its first dialog.
+			game = Restart(true);
+			screen = Click("iCloudBackupRestorePanelView OnBtnRestoreClick");
+			Assert.Contains("DialogText: \"AskForNameDialog\"", screen);
 			Assert.False(game.ViewManager.HUDView.gameObject.activeSelf);
 		}
 	}

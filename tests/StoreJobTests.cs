@@ -122,7 +122,8 @@ namespace Tests {
 			us.RunningUserStoreProductBundle.RemainTime = 2;
 			HostCommands.Wait(2);
 			Assert.False(game.ViewManager.StoreProductBundlePanelView.gameObject.activeSelf);
-			Assert.DoesNotContain("BundleOfferButton", HostCommands.Screen());
+			// Neither the button nor its countdown is left.
+			Assert.DoesNotContain("BundleOffer", HostCommands.Screen());
 		}
 	}
 }

@@ -6,7 +6,8 @@ using UnityEngine;
 namespace IXNETEC.Models {
 	/// <summary>
 	/// The save: persistentDataPath/user.db, one table per user class. Writes go into an open
-	/// transaction; Commit makes them last and copies the file to iCloud.
+	/// transaction; Commit makes them last and copies the file to iCloud, unless an iCloud copy set
+	/// aside beside it (user.db.icloud) still waits to be restored.
 	/// </summary>
 	public static class UserDatabase {
 		private static SQLiteConnection _connection;
@@ -51,7 +52,9 @@ namespace IXNETEC.Models {
 
 		public static void Commit () {
 			_connection.Commit ();
-			iCloud.iCloudStorage.Upload (FilePath);
+			if (!File.Exists (FilePath + ".icloud")) {
+				iCloud.iCloudStorage.Upload (FilePath);
+			}
 			_connection.BeginTransaction ();
 		}
 

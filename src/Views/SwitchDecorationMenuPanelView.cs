@@ -58,6 +58,7 @@ namespace IXNETEC.Views {
 					SoundManager.PlayButtonGeneral();
 				} else {
 					SoundManager.PlayButtonBuy();
+					TapjoyManager.LogGetDecoration(decoration);
 				}
 				InvokeCommitDatabase();
 				Close();

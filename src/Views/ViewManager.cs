@@ -97,8 +97,9 @@ namespace IXNETEC.Views {
 			Raycaster.enabled = enable;
 		}
 
-		/// <summary>The office changed: views showing office state redraw.</summary>
+		/// <summary>The office changed: views showing office state redraw; the decoration menu, whose rows go, closes.</summary>
 		public void ChangeWorldMap() {
+			ToggleClose(DecorationMenuPanelView);
 			DecorationMenuPanelView.OnWorldMapChanged();
 			HUDView.Init();
 		}
