@@ -24,15 +24,11 @@ namespace IXNETEC {
 		private string SavePath {
 			get { return Path.Combine(Application.persistentDataPath, SaveFileName); }
 		}
-		// A new player's iCloud copy is set aside before Load; while it stays, commits upload nothing over it.
-		private string CloudCopyPath {
-			get { return SavePath + ".icloud"; }
-		}
 
 		private void Awake() {
 			// A copy still set aside is an offer the player left unanswered: it is made again.
-			_hasCloudBackup = File.Exists(CloudCopyPath) || !File.Exists(SavePath) && iCloudStorage.HasBackup(SaveFileName)
-				&& iCloudStorage.Restore(SaveFileName, CloudCopyPath);
+			_hasCloudBackup = File.Exists(UserDatabase.CloudCopyPath) || !File.Exists(SavePath) && iCloudStorage.HasBackup(SaveFileName)
+				&& iCloudStorage.Restore(SaveFileName, UserDatabase.CloudCopyPath);
 			SC.Register(ViewManager);
 			SC.Register(TapjoyManager);
 			SC.Register(new IAPService());
@@ -66,15 +62,15 @@ namespace IXNETEC {
 			ViewManager.iCloudBackupRestorePanelView.Close();
 			if (restore) {
 				UserDatabase.Close();
-				File.Copy(CloudCopyPath, SavePath, true);
-				File.Delete(CloudCopyPath);
+				File.Copy(UserDatabase.CloudCopyPath, SavePath, true);
+				File.Delete(UserDatabase.CloudCopyPath);
 				_hasCloudBackup = false;
 				LoadUserService();
 				ViewManager.TutorialListView.ClearDisposables();
 				// The restored save starts as it would on the device that made it.
 				Start();
 			} else {
-				File.Delete(CloudCopyPath);
+				File.Delete(UserDatabase.CloudCopyPath);
 				StartNewPlayer();
 			}
 		}

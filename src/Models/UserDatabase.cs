@@ -7,7 +7,7 @@ namespace IXNETEC.Models {
 	/// <summary>
 	/// The save: persistentDataPath/user.db, one table per user class. Writes go into an open
 	/// transaction; Commit makes them last and copies the file to iCloud, unless an iCloud copy set
-	/// aside beside it (user.db.icloud) still waits to be restored.
+	/// aside beside it (CloudCopyPath) still waits to be restored.
 	/// </summary>
 	public static class UserDatabase {
 		private static SQLiteConnection _connection;
@@ -22,6 +22,13 @@ namespace IXNETEC.Models {
 
 		private static string FilePath {
 			get { return Path.Combine (Application.persistentDataPath, "user.db"); }
+		}
+
+		/// <summary>
+		/// Where a new install's iCloud copy is set aside before Open; while it stays, Commit uploads nothing over it.
+		/// </summary>
+		public static string CloudCopyPath {
+			get { return FilePath + ".icloud"; }
 		}
 
 		/// <summary>
@@ -52,7 +59,7 @@ namespace IXNETEC.Models {
 
 		public static void Commit () {
 			_connection.Commit ();
-			if (!File.Exists (FilePath + ".icloud")) {
+			if (!File.Exists (CloudCopyPath)) {
 				iCloud.iCloudStorage.Upload (FilePath);
 			}
 			_connection.BeginTransaction ();
