@@ -12,7 +12,6 @@ namespace IXNETEC {
 	/// Starts the game: loads the save, registers the services, then opens what the player sees first.
 	/// </summary>
 	public class GameManager : MonoBehaviour {
-		public const string SaveFileName = "user.db";
 		public const string LastVersionKey = "LastSeenVersion";
 
 		public ViewManager ViewManager;
@@ -21,14 +20,10 @@ namespace IXNETEC {
 		private UserService _userService;
 		private bool _hasCloudBackup;
 
-		private string SavePath {
-			get { return Path.Combine(Application.persistentDataPath, SaveFileName); }
-		}
-
 		private void Awake() {
 			// A copy still set aside is an offer the player left unanswered: it is made again.
-			_hasCloudBackup = File.Exists(UserDatabase.CloudCopyPath) || !File.Exists(SavePath) && iCloudStorage.HasBackup(SaveFileName)
-				&& iCloudStorage.Restore(SaveFileName, UserDatabase.CloudCopyPath);
+			_hasCloudBackup = File.Exists(UserDatabase.CloudCopyPath) || !File.Exists(UserDatabase.FilePath) && iCloudStorage.HasBackup(UserDatabase.FileName)
+				&& iCloudStorage.Restore(UserDatabase.FileName, UserDatabase.CloudCopyPath);
 			SC.Register(ViewManager);
 			SC.Register(TapjoyManager);
 			SC.Register(new IAPService());
@@ -62,7 +57,7 @@ namespace IXNETEC {
 			ViewManager.iCloudBackupRestorePanelView.Close();
 			if (restore) {
 				UserDatabase.Close();
-				File.Copy(UserDatabase.CloudCopyPath, SavePath, true);
+				File.Copy(UserDatabase.CloudCopyPath, UserDatabase.FilePath, true);
 				File.Delete(UserDatabase.CloudCopyPath);
 				_hasCloudBackup = false;
 				LoadUserService();

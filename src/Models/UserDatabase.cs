@@ -20,8 +20,10 @@ namespace IXNETEC.Models {
 			private set;
 		}
 
-		private static string FilePath {
-			get { return Path.Combine (Application.persistentDataPath, "user.db"); }
+		public const string FileName = "user.db";
+
+		public static string FilePath {
+			get { return Path.Combine (Application.persistentDataPath, FileName); }
 		}
 
 		/// <summary>
