@@ -57,8 +57,8 @@ public class TapjoyManager : MonoBehaviour
         UserService.TapjoyLogPlayerReachCoinCB = LogPlayerReachCoin;
     }
 
-    // Use this for initialization
-    void Start()
+    // Runs again each time the object is enabled, since OnDisable removes the handlers.
+    void OnEnable()
     {
         TJ.Tapjoy.OnConnectSuccess += HandleConnectSuccess;
         TJ.Tapjoy.OnConnectFailure += HandleConnectFailure;
@@ -148,20 +148,17 @@ public class TapjoyManager : MonoBehaviour
     #region TJPlacement Callback
     public void HandlePlacementRequestSuccess(TJ.TJPlacement placement)
     {
-        if (_state == TapjoyOfferwallState.RequestContent)
+        // Another placement's answer leaves the state at RequestContent and calls nothing back.
+        if (_state == TapjoyOfferwallState.RequestContent && placement.GetName() == "offerwall_unit")
         {
             if (placement.IsContentAvailable())
             {
-                // Content ready for another placement leaves the state at RequestContent and calls
-                // nothing back.
-                if (placement.GetName() == "offerwall_unit")
-                {
-                    _state = TapjoyOfferwallState.ShowWall;
-                    placement.ShowContent();
-                }
+                _state = TapjoyOfferwallState.ShowWall;
+                placement.ShowContent();
             }
             else
             {
+                _state = TapjoyOfferwallState.None;
                 _cb(TapjoyOfferwallResult.LoadWallFail, 0);
             }
         }
@@ -169,26 +166,31 @@ public class TapjoyManager : MonoBehaviour
 
     public void HandlePlacementRequestFailure(TJ.TJPlacement placement, string error)
     {
-        if (_state == TapjoyOfferwallState.RequestContent)
+        if (_state == TapjoyOfferwallState.RequestContent && placement.GetName() == "offerwall_unit")
         {
+            _state = TapjoyOfferwallState.None;
             _cb(TapjoyOfferwallResult.LoadWallFail, 0);
         }
     }
 
     /// <summary>
-    /// Runs on every dismiss, whatever the current state, and moves on to fetching the balance.
+    /// The offerwall's dismiss during a run moves on to fetching the balance; any other is ignored.
     /// </summary>
     public void HandlePlacementContentDismiss(TJ.TJPlacement placement)
     {
-        _state = TapjoyOfferwallState.GetCurrencyBalance;
-        contentIsReadyForPlacement = false;
-        TJ.Tapjoy.GetCurrencyBalance();
+        if (_state == TapjoyOfferwallState.ShowWall && placement.GetName() == "offerwall_unit")
+        {
+            _state = TapjoyOfferwallState.GetCurrencyBalance;
+            contentIsReadyForPlacement = false;
+            TJ.Tapjoy.GetCurrencyBalance();
+        }
     }
 
     public void OnGetCurrencyBalanceResponseFailureHandler(string errorMessage)
     {
         if (_state == TapjoyOfferwallState.GetCurrencyBalance)
         {
+            _state = TapjoyOfferwallState.None;
             _cb(TapjoyOfferwallResult.GetCurrencyFail, 0);
         }
     }

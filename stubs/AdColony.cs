@@ -13,10 +13,12 @@ namespace IXNETEC.Services {
 			return _adAvailable;
 		}
 
-		// Plays the ad and uses it up; the caller moves on by itself.
-		public void PlayV4VCAd() {
-			Console.WriteLine(_adAvailable ? "Ad: playing rewarded video" : "Ad: no ad to play");
+		// Plays the ad and uses it up; true when an ad was there to be watched to its end.
+		public bool PlayV4VCAd() {
+			bool played = _adAvailable;
+			Console.WriteLine(played ? "Ad: playing rewarded video" : "Ad: no ad to play");
 			_adAvailable = false;
+			return played;
 		}
 	}
 }

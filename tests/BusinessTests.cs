@@ -98,13 +98,15 @@ namespace Tests {
 			Assert.Equal (first, eventData.GetRandomEventGacha ().EventGachaId);
 			Assert.Equal (new[] { 1, 2, 3 }, list.ConvertAll (x => x.EventGachaId));
 
-			// The running total skips entries until one holds what is left: 500 always lands on the
-			// heavy entry, whatever order the shuffle gives.
-			eventData.AssignCanGachaListAndTotalChance (new List<EventGacha> { Gacha (1, 1f), Gacha (2, 1f), Gacha (3, 1000f) }, 500f);
-			for (int seed = 0; seed < 10; seed++) {
+			// The draw is weighted: with the total equal to the sum, the heavy entry wins most
+			// draws, whatever order the shuffle gives.
+			eventData.AssignCanGachaListAndTotalChance (new List<EventGacha> { Gacha (1, 1f), Gacha (2, 99f) }, 100f);
+			int heavy = 0;
+			for (int seed = 0; seed < 100; seed++) {
 				UnityEngine.Random.InitState (seed);
-				Assert.Equal (3, eventData.GetRandomEventGacha ().EventGachaId);
+				heavy += eventData.GetRandomEventGacha ().EventGachaId == 2 ? 1 : 0;
 			}
+			Assert.True (heavy > 90, heavy.ToString ());
 
 			// A total above every sum falls back to the uniform pick, which still reaches all.
 			eventData.AssignCanGachaListAndTotalChance (new List<EventGacha> { Gacha (1, 1f), Gacha (2, 1f) }, 100f);

@@ -215,18 +215,29 @@ namespace Tests {
 			tm.TrackPremiumUniqueTraderEvent ();
 			Assert.Equal (new[] { "get_premium_unique_trader_003" }, Tapjoy.TrackedEvents);
 
-			// The offerwall fails to load unconnected; connected, it spends and reports the balance.
+			// The offerwall fails to load unconnected; connected, it spends and reports the balance,
+			// also after the manager was disabled and enabled again. Another placement's failure or
+			// dismiss is not the offerwall's.
 			var results = new List<(TapjoyOfferwallResult, int)> ();
 			tm.ShowOfferwall ((result, amount) => results.Add ((result, amount)));
 			UnityHost.RunFrame (0.1f);
+			var video = TJPlacement.CreatePlacement ("video");
+			video.RequestContent ();
+			tm.gameObject.SetActive (false);
+			tm.gameObject.SetActive (true);
 			Tapjoy.Connect ();
 			Tapjoy.Balance = 7;
 			tm.ShowOfferwall ((result, amount) => results.Add ((result, amount)));
 			for (int frame = 0; frame < 4; frame++) {
 				UnityHost.RunFrame (0.1f);
 			}
+			Tapjoy.Balance = 3;
+			video.ShowContent ();
+			for (int frame = 0; frame < 4; frame++) {
+				UnityHost.RunFrame (0.1f);
+			}
 			Assert.Equal (new[] { (TapjoyOfferwallResult.LoadWallFail, 0), (TapjoyOfferwallResult.Success, 7) }, results);
-			Assert.Equal (0, Tapjoy.Balance);
+			Assert.Equal (3, Tapjoy.Balance);
 		}
 	}
 }

@@ -85,9 +85,13 @@ namespace Tests {
 			HostCommands.Wait(us.GeneralConfig.MailCooldownTime);
 			Present(us, MailType.MajorTrade);
 			Assert.Contains("WatchButton", HostCommands.Run(OpenMail));
+			// With no ad to play, the reward stays locked.
+			SC.Resolve<AdColonyService>().PlayV4VCAd();
+			Assert.DoesNotContain("ConfirmButton", HostCommands.Run("click MailRewardPanelView OnWatchButtonClick"));
+			SC.Resolve<AdColonyService>().RequestAd();
 			HostCommands.Run("click MailRewardPanelView OnWatchButtonClick");
 			HostCommands.Run("click MailRewardPanelView OnConfirmButtonClick");
-			Assert.Equal(new[] { "show", "tapclaim", "tap" }.Select(x => "mail_watchvideobonus_" + x), Tapjoy.TrackedEvents.Where(x => x.StartsWith("mail_")).Skip(3));
+			Assert.Equal(new[] { "show", "tapclaim", "tapclaim", "tap" }.Select(x => "mail_watchvideobonus_" + x), Tapjoy.TrackedEvents.Where(x => x.StartsWith("mail_")).Skip(3));
 		}
 
 		[Fact]

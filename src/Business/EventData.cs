@@ -74,7 +74,7 @@ namespace IXNETEC.Business {
 				return null;
 			}
 
-				var randomChance = TotalChance;
+				var randomChance = UnityEngine.Random.Range (0f, TotalChance);
 		// Shuffles a copy on each call; the stored list keeps its order.
 		var chanceEggList = CanGachaList.OrderBy (x => UnityEngine.Random.value).ToList ();
 				if (chanceEggList.Count > 0) {

@@ -131,12 +131,11 @@ namespace IXNETEC.Views
 		public void OnWatchButtonClick()
 		{
 			SoundManager.PlayButtonGeneral();
-			if (_AdcolonyService != null)
+			if (_AdcolonyService != null && _AdcolonyService.PlayV4VCAd())
 			{
-				_AdcolonyService.PlayV4VCAd();
+				UserService.WatchAdsUserMail();
+				Init(false);
 			}
-			UserService.WatchAdsUserMail();
-			Init(false);
 	
 			if (TapjoyManager.TrackMailType(_mail))
 			{
