@@ -67,7 +67,7 @@ namespace IXNETEC.Views
 		
 		public StoreElementView CreateElementView(StoreProduct storeProduct)
 		{
-			var go = GameObject.Instantiate(StoreElementPrefab) as GameObject;
+			var go = GameObject.Instantiate(StoreElementPrefab);
 			go.transform.SetParent(StoreElementGrid.transform);
 			// Scale is reset after parenting so the element isn't distorted by the grid's
 			// transform.

@@ -65,7 +65,7 @@ namespace IXNETEC.Views {
 				GameObject prefab = (GameObject) Resources.Load ("Views/UI/Tutorial/" + userTutorial.TutorialName);
 				// A missing prefab only logs a warning. The switch below still opens its panels.
 				if (prefab != null) {
-					GameObject tutorialView = GameObject.Instantiate (prefab) as GameObject;
+					GameObject tutorialView = GameObject.Instantiate (prefab);
 					Debug.Log ("load prefab for tutorial " + userTutorial.TutorialName);
 					RectTransform rect = tutorialView.GetComponent<RectTransform>();
 					rect.SetParent(transform);

@@ -56,7 +56,7 @@ namespace IXNETEC.Views {
 				_elementList = new List<WorldMapElementView>();
 				int count = idList.Count;
 				for (int i = 0; i < count; i++) {
-					var wmev = Instantiate(WorldElementPrefab) as GameObject;
+					var wmev = Instantiate(WorldElementPrefab);
 					wmev.transform.SetParent(Grid.transform);
 					wmev.transform.localScale = Vector3.one;
 					WorldMapElementView wmevPrefab = wmev.GetComponent<WorldMapElementView>();
@@ -91,7 +91,7 @@ namespace IXNETEC.Views {
 			if (idList.Count > _imgPlaneDictionary.Count) {
 				for (int i  = 0; i < idList.Count; i++) {
 					if (!_imgPlaneDictionary.ContainsKey(idList[i])) {
-						var plane = Instantiate(PlaneViewPrefab) as GameObject;
+						var plane = Instantiate(PlaneViewPrefab);
 						plane.transform.SetParent(ImageMap.transform);
 						plane.transform.localScale = Vector3.one;
 						WorldMapPlaneView wmpv = plane.GetComponent<WorldMapPlaneView>();
