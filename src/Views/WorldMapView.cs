@@ -56,11 +56,10 @@ namespace IXNETEC.Views {
 				_elementList = new List<WorldMapElementView>();
 				int count = idList.Count;
 				for (int i = 0; i < count; i++) {
-					var wmev = Instantiate(WorldElementPrefab);
-					wmev.transform.SetParent(Grid.transform);
-					wmev.transform.localScale = Vector3.one;
-					WorldMapElementView wmevPrefab = wmev.GetComponent<WorldMapElementView>();
-					_elementList.Add(wmevPrefab);
+					var element = Instantiate(WorldElementPrefab);
+					element.transform.SetParent(Grid.transform);
+					element.transform.localScale = Vector3.one;
+					_elementList.Add(element.GetComponent<WorldMapElementView>());
 				}
 
 				_worldMapIdToFlagDictionary = new Dictionary<int, Image>();
@@ -94,8 +93,7 @@ namespace IXNETEC.Views {
 						var plane = Instantiate(PlaneViewPrefab);
 						plane.transform.SetParent(ImageMap.transform);
 						plane.transform.localScale = Vector3.one;
-						WorldMapPlaneView wmpv = plane.GetComponent<WorldMapPlaneView>();
-						_imgPlaneDictionary[idList[i]] = wmpv;
+						_imgPlaneDictionary[idList[i]] = plane.GetComponent<WorldMapPlaneView>();
 					}
 				}
 			}
@@ -164,7 +162,6 @@ namespace IXNETEC.Views {
 							dest = dest * userRatio;
 
 							Vector2 loc = prvimg.rectTransform.anchoredPosition + dest;
-							loc = new Vector2(loc.x, loc.y);
 							wmpv.RectTransform.anchoredPosition = loc;
 
 							Vector2 dis = nxtimg.rectTransform.anchoredPosition - loc;
