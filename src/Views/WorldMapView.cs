@@ -214,10 +214,10 @@ namespace IXNETEC.Views {
 
 					// The Japan (id 2) and Spooky (id 3) start steps begin only after the
 					// WorldMapButton step is finished, and only if not already finished.
-					if (UserService.IsTutorialFinished("WorldMapButton") && UserService.IsTutorialFinished("JapanStartDialog") == false && wmev.GetUserWorldMap().WorldMapId == 2) {
+					if (UserService.IsTutorialFinished("WorldMapButton") && UserService.IsTutorialFinished("JapanStartDialog") == false && wmev.GetUserWorldMap().WorldMapId == (int)FlagIndex.Japan) {
 						UserService.CheckStartTutorial("JapanStartDialog");
 					}
-					if (UserService.IsTutorialFinished("WorldMapButton") && UserService.IsTutorialFinished("SpookyStartDialog") == false && wmev.GetUserWorldMap().WorldMapId == 3) {
+					if (UserService.IsTutorialFinished("WorldMapButton") && UserService.IsTutorialFinished("SpookyStartDialog") == false && wmev.GetUserWorldMap().WorldMapId == (int)FlagIndex.Spooky) {
 						UserService.CheckStartTutorial("SpookyStartDialog");
 					}
 				}
