@@ -37,11 +37,11 @@ namespace IXNETEC.Business {
 		/// Must list the same five types that GetCollectThemeId maps; there is no CollectTheme05.
 		/// </summary>
 		public static bool IsCollectThemeType(string type) {
-			return (((((((type == CollectTheme01) || (type == CollectTheme02)) || (type == CollectTheme03)) || (type == CollectTheme04)) || (type == CollectTheme06))));
+			return type == CollectTheme01 || type == CollectTheme02 || type == CollectTheme03 || type == CollectTheme04 || type == CollectTheme06;
 		}
 		
 		public static bool IsEventType(string type) {
-			return ((type == EventId1) || (type == EventId4));
+			return type == EventId1 || type == EventId4;
 		}
 		
 		/// <summary>
@@ -49,23 +49,23 @@ namespace IXNETEC.Business {
 		/// CollectTheme04 gives 1.
 		/// </summary>
 		public static int GetCollectThemeId(string type) {
-			if ((type == CollectTheme01)) {
+			if (type == CollectTheme01) {
 				return AchievementCollectThemeId.CollectTheme01;
 			}
 			
-			if ((type == CollectTheme02)) {
+			if (type == CollectTheme02) {
 				return AchievementCollectThemeId.CollectTheme02;
 			}
 			
-			if ((type == CollectTheme03)) {
+			if (type == CollectTheme03) {
 				return AchievementCollectThemeId.CollectTheme03;
 			}
 			
-			if ((type == CollectTheme04)) {
+			if (type == CollectTheme04) {
 				return AchievementCollectThemeId.CollectTheme04;
 			}
 			
-			if ((type == CollectTheme06)) {
+			if (type == CollectTheme06) {
 				return AchievementCollectThemeId.CollectTheme06;
 			}
 			
@@ -76,11 +76,11 @@ namespace IXNETEC.Business {
 		/// Maps EventId1 to 1 and EventId4 to 4; every other string, null included, gives -1.
 		/// </summary>
 		public static int GetEventId(string type) {
-			if ((type == EventId1)) {
+			if (type == EventId1) {
 				return EventIds.PresitentialEvent;
 			}
 			
-			if ((type == EventId4)) {
+			if (type == EventId4) {
 				return EventIds.SpookyHollowEvent;
 			}
 			
