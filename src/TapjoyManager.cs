@@ -304,9 +304,8 @@ public class TapjoyManager : MonoBehaviour
             TrackEvent(eventName);
         }
 
-        StringBuilder sb2 = new StringBuilder(flags);
         // Replaces the single character at prefIndex with '1'.
-        flags = sb2.Remove(prefIndex, 1).Insert(prefIndex, "1").ToString();
+        flags = new StringBuilder(flags).Remove(prefIndex, 1).Insert(prefIndex, "1").ToString();
 
         PlayerPrefs.SetString("tapjoy_tutorial_flags", flags);
         PlayerPrefs.Save();

@@ -157,8 +157,7 @@ namespace IXNETEC.Views
             int count = List.Count;
             for (int i = 0; i < count; i++)
             {
-                DecorationElementView view = List[i];
-                view.UpdateTranslateText();
+                List[i].UpdateTranslateText();
             }
         }
 
@@ -178,10 +177,9 @@ namespace IXNETEC.Views
         {
             if (_udt != null)
             {
-                UserDecorationTrader myUdt = _udt;
                 // Shows the countdown only while ActionType is Cooldown and time remains;
                 // otherwise it shows "arrived". The timer shows two units.
-                DecorationTraderRemainTimeText.text = myUdt.ActionRemainTime > 0 && myUdt.ActionType == "Cooldown" ? UserService.GetTranslatedMessage("Travelling salesman arrive in:") + " " + Converters.UnitTimerText(myUdt.ActionRemainTime, true, 2) : UserService.GetTranslatedMessage("Travelling salesman arrived");
+                DecorationTraderRemainTimeText.text = _udt.ActionRemainTime > 0 && _udt.ActionType == "Cooldown" ? UserService.GetTranslatedMessage("Travelling salesman arrive in:") + " " + Converters.UnitTimerText(_udt.ActionRemainTime, true, 2) : UserService.GetTranslatedMessage("Travelling salesman arrived");
             }
         }
 

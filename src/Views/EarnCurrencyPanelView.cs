@@ -110,7 +110,6 @@ namespace IXNETEC.Views
             TitleText.text = string.Format(UserService.GetTranslatedMessage("Purchase Successful![NEW_LINE]Acquired {0}"), string.Empty).Replace("[NEW_LINE]", "\n");
 
             //Bundle Part
-            UserStoreProductBundle userStoreProductBundle = UserService.GetUserStoreProductBundle(consumableBundleStoreProductId);
             var bundleList = UserService.GetStoreProductBundleList(consumableBundleStoreProductId);
             foreach (StoreProductBundle bundle in bundleList)
             {

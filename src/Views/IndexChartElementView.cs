@@ -80,9 +80,8 @@ namespace IXNETEC.Views
 			ImageUnlockCurrencyTypeIcon.sprite = ViewManager.UIAtlas.GetSprite(UserService.GetCurrencyIconName(UserIndexCompany.IndexCompany.UnlockCurrencyType));
 			UnlockCurrenctAmountText.text = userIndexCompany.IndexCompany.UnlockAmount.ShortenNumberText();
 
-			var CoinIcons = UserService.GetCoinIconName();
-			Sprite CoinSprite = ViewManager.UIAtlas.GetSprite(CoinIcons);
-			InvestedAmountCurrencyTypeIcon.sprite = ImageBuyLowCoinIcon.sprite = ImageBuyHighCoinIcon.sprite = CoinSprite;
+			Sprite coinSprite = ViewManager.UIAtlas.GetSprite(UserService.GetCoinIconName());
+			InvestedAmountCurrencyTypeIcon.sprite = ImageBuyLowCoinIcon.sprite = ImageBuyHighCoinIcon.sprite = coinSprite;
 
 			UpdateElement();
 			Resubscribe();

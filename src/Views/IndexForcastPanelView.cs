@@ -188,7 +188,6 @@ namespace IXNETEC.Views
 			_recoverGemAmount = UserIndexCompany.IndexCompany.RecoverGem;
 			RecoverGemText.text = _recoverGemAmount.ToString();
 
-			var bonusText = "Bonus";
 			var bid = UserIndexCompany.CurrentIndexRecommendation.IndexTradingPrice;
 			var result = UserIndexCompany.ResultIndexPrice;
 
@@ -197,7 +196,7 @@ namespace IXNETEC.Views
 
 			// The percent appears only for Coin bonuses, e.g. 0.15 shows " (15%)".
 			BonusTitleText.text = string.Format("{0}{1}", 
-				UserService.GetTranslatedMessage(bonusText), 
+				UserService.GetTranslatedMessage("Bonus"), 
 				UserIndexCompany.CurrentIndexRecommendation.BonusCurrencyType == "Coin" ? 
 					string.Format(" ({0}%)",(int)(this._bonusPercent * 100)) : 
 					string.Empty);
@@ -207,7 +206,6 @@ namespace IXNETEC.Views
 				_totalClaimCoin = UserService.GetTotalClaimCoin(UserIndexCompany);
 				ResultBonusText.text = Converters.ShortenNumberText(_bonusAmount);
 
-				var totalClaimText = UserService.GetTotalClaimCoin(UserIndexCompany);
 				ResultTitleMessageText.text = string.Format("{0} <color=lime>${1}</color>",
 					UserService.GetTranslatedMessage("Profit"),
 					Converters.ShortenNumberText(UserService.GetCoinProfit(UserIndexCompany)));
@@ -227,10 +225,9 @@ namespace IXNETEC.Views
 			else
 			{
 				_totalClaimCoin = 0;
-				var investedAmount = UserService.GetInvestedAmount(UserIndexCompany);
 				ResultTitleMessageText.text = string.Format("{0} <color=red>{1}</color>",
 					UserService.GetTranslatedMessage("You lost"),
-					Converters.ShortenNumberText(investedAmount));
+					Converters.ShortenNumberText(_investedAmount));
 				ResultBonusText.text = "0";
 				SoundManager.Play("sfx_trader_sell_lost");
 				// Only a loss offers gem recovery instead of the Okay button.

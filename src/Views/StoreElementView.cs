@@ -242,8 +242,7 @@ namespace IXNETEC.Views
 				{
 					PurchaseCooldownText.text = Converters.UnitTimerText(userStoreProduct.RemainCooldownTime);
 				}
-				var containerActive = PurchaseCooldownContainer.activeSelf;
-				if (containerActive != isCooldown)
+				if (PurchaseCooldownContainer.activeSelf != isCooldown)
 				{
 					PurchaseCooldownContainer.SetActive(isCooldown);
 				}

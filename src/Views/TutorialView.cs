@@ -55,8 +55,7 @@ namespace IXNETEC.Views {
 		}
 
 		private void AnimateDialog () {
-			string msg = DialogMessage;
-			_dialog = UserService.GetTranslatedMessage (msg).Replace("[NEW_LINE]", "\n");
+			_dialog = UserService.GetTranslatedMessage (DialogMessage).Replace("[NEW_LINE]", "\n");
 			_dialog = _dialog.Replace ("[PLAYER_NAME]", UserService.UserData.PlayerName);
 			_dialog = _dialog.Replace ("[PERCENTAGE]", Converters.FloatText(UserService.GetTrader(101).BaseAccuracy * 100f));
 			// The text types at 40 characters per second, so a 120-character dialog takes 3
