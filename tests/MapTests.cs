@@ -13,7 +13,7 @@ using Xunit;
 
 namespace Tests {
 	/// The world map, what's new and the iCloud restore, played through the host's scene.
-	public class MapJobTests {
+	public class MapTests {
 		static UserService Us {
 			get { return SC.Resolve<UserService>(); }
 		}

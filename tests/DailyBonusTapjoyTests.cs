@@ -11,8 +11,8 @@ using UnityEngine;
 using Xunit;
 
 namespace Tests {
-	/// The daily bonus panels (issue 5) and the Tapjoy events (issue 6), through the host's scene.
-	public class DailyTapjoyJobTests {
+	/// The daily bonus panels and the Tapjoy events, through the host's scene.
+	public class DailyBonusTapjoyTests {
 		const string Tick = "<daily_bonus_tick>";
 
 		/// A returning player (no news) whose day `day` is claimable at start (the last claim was yesterday).

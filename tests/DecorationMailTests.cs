@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Tests {
 	/// The decoration menu and the mail, played through the host's scene by a returning player.
-	public class DecorationMailJobTests {
+	public class DecorationMailTests {
 		const string OpenMenu = "click MenuButtonView OnDecorationButtonClick";
 		const string OpenMail = "click HUDView OnMailButtonClick";
 

@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Tests {
 	/// The store and the bundle offer, played through the host's scene.
-	public class StoreJobTests {
+	public class StoreTests {
 		static string Click(string line) {
 			return HostCommands.Run("click " + line);
 		}

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Tests {
 	/// Index trading and the trader's forecast, played through the host's scene.
-	public class IndexJobTests {
+	public class IndexTests {
 		const string Row = "click IndexChartElementView";
 
 		/// A returning player with 4000 coins and the chart's next points given; Pumpkin Foods offers
