@@ -141,7 +141,7 @@ namespace Host {
 					return "[" + input.text + "]";
 				case Image image when image.sprite != null:
 					return "<" + image.sprite.name + ">";
-				case Button button:
+				case Button:
 					return "(button)";
 			}
 			return null;

@@ -44,7 +44,7 @@ namespace IXNETEC {
 
 		/// <summary>Places the points; color is "white", "lime" or "red"; valueText labels the last point when given.</summary>
 		public void RefreshChart(long[] points, int forecastCount, string color, string valueText = null) {
-			Color pointColor = color == "lime" ? new Color(0f, 1f, 0f) : color == "red" ? new Color(1f, 0f, 0f) : new Color(1f, 1f, 1f);
+			Color pointColor = color == "lime" ? new Color(0f, 1f, 0f) : color == "red" ? new Color(1f, 0f, 0f) : Color.white;
 			int lastReal = points.Length - 1 - forecastCount;
 			for (int i = 0; i < points.Length; i++) {
 				_points[i].rectTransform.anchoredPosition = PointPosition(i, points[i]);

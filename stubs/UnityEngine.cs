@@ -29,7 +29,7 @@ namespace UnityEngine {
 		public override string ToString() => name;
 
 		public static Object Instantiate(Object original) => Instantiate(original, null);
-		public static T Instantiate<T>(T original) where T : Object => (T)Instantiate(original, null);
+		public static T Instantiate<T>(T original) where T : Object => Instantiate(original, null);
 		public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Instantiate((Object)original, parent);
 
 		// Copies the whole tree: fresh components (initialisers run), public fields copied and re-pointed into the copy.
