@@ -61,17 +61,17 @@ namespace UnityEngine {
 		static GameObject CloneTree(GameObject src, Transform parent, Dictionary<Object, Object> map) {
 			var g = new GameObject(src.name) { tag = src.tag };
 			g.active = src.active;
-			RectTransform a = (RectTransform)src.transform, b = (RectTransform)g.transform;
-			b.pos = a.pos;
-			b.rot = a.rot;
-			b.localScale = a.localScale;
-			b.sizeDelta = a.sizeDelta;
+			RectTransform srcRect = (RectTransform)src.transform, copyRect = (RectTransform)g.transform;
+			copyRect.pos = srcRect.pos;
+			copyRect.rot = srcRect.rot;
+			copyRect.localScale = srcRect.localScale;
+			copyRect.sizeDelta = srcRect.sizeDelta;
 			if (parent != null) {
-				b.parentT = parent;
-				parent.children.Add(b);
+				copyRect.parentT = parent;
+				parent.children.Add(copyRect);
 			}
 			map[src] = g;
-			map[a] = b;
+			map[srcRect] = copyRect;
 			foreach (Component c in src.comps.Skip(1)) {
 				var n = (Component)Activator.CreateInstance(c.GetType(), true);
 				n.go = g;
@@ -81,8 +81,8 @@ namespace UnityEngine {
 					((Behaviour)n).on = cb.on;
 				}
 			}
-			foreach (Transform ch in a.children) {
-				CloneTree(ch.gameObject, b, map);
+			foreach (Transform ch in srcRect.children) {
+				CloneTree(ch.gameObject, copyRect, map);
 			}
 			return g;
 		}
@@ -767,25 +767,25 @@ namespace UnityEngine {
 		}
 		internal static Store store;
 		static string PrefsFile => Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
-		static Store S => store ??= File.Exists(PrefsFile) ? JsonSerializer.Deserialize<Store>(File.ReadAllText(PrefsFile)) : new Store();
+		static Store LoadedStore => store ??= File.Exists(PrefsFile) ? JsonSerializer.Deserialize<Store>(File.ReadAllText(PrefsFile)) : new Store();
 
 		public static void SetInt(string key, int value) {
 			DeleteKey(key);
-			S.Ints[key] = value;
+			LoadedStore.Ints[key] = value;
 		}
 		public static void SetString(string key, string value) {
 			DeleteKey(key);
-			S.Strings[key] = value;
+			LoadedStore.Strings[key] = value;
 		}
-		public static int GetInt(string key, int defaultValue = 0) => S.Ints.TryGetValue(key, out int v) ? v : defaultValue;
-		public static string GetString(string key, string defaultValue = "") => S.Strings.TryGetValue(key, out string v) ? v : defaultValue;
-		public static bool HasKey(string key) => S.Ints.ContainsKey(key) || S.Strings.ContainsKey(key);
+		public static int GetInt(string key, int defaultValue = 0) => LoadedStore.Ints.TryGetValue(key, out int v) ? v : defaultValue;
+		public static string GetString(string key, string defaultValue = "") => LoadedStore.Strings.TryGetValue(key, out string v) ? v : defaultValue;
+		public static bool HasKey(string key) => LoadedStore.Ints.ContainsKey(key) || LoadedStore.Strings.ContainsKey(key);
 		public static void DeleteKey(string key) {
-			S.Ints.Remove(key);
-			S.Strings.Remove(key);
+			LoadedStore.Ints.Remove(key);
+			LoadedStore.Strings.Remove(key);
 		}
 		public static void Save() {
-			File.WriteAllText(PrefsFile, JsonSerializer.Serialize(S));
+			File.WriteAllText(PrefsFile, JsonSerializer.Serialize(LoadedStore));
 		}
 	}
 }
