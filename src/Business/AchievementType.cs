@@ -77,7 +77,7 @@ namespace IXNETEC.Business {
 		/// </summary>
 		public static int GetEventId(string type) {
 			if (type == EventId1) {
-				return EventIds.PresitentialEvent;
+				return EventIds.PresidentialEvent;
 			}
 			
 			if (type == EventId4) {

@@ -3,7 +3,7 @@ namespace IXNETEC.Business {
 	/// There is no id 2. AchievementType.GetEventId maps only ids 1 and 4.
 	/// </summary>
 	public class EventIds {
-		public const int PresitentialEvent = 1;
+		public const int PresidentialEvent = 1;
 		public const int SummerGamesEvent = 3;
 		public const int SpookyHollowEvent = 4;
 		public const int EgyptEvent = 5;

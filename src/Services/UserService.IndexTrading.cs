@@ -59,7 +59,7 @@ namespace IXNETEC.Services {
 			chart.ChartIndex7 = chart.ChartIndex8 = chart.ChartIndex9 = chart.ChartIndexCurrent = (IndexChartMax + IndexChartMin) / 2;
 			var last = chart.ChartIndexCurrent;
 			for (var i = 0; i < NextChartPointCount; i++) {
-				chart.NextChartIndexPoints.Add (last = GenerateNextIndextPoint (last, chart));
+				chart.NextChartIndexPoints.Add (last = GenerateNextIndexPoint (last, chart));
 			}
 			return chart;
 		}
@@ -88,7 +88,7 @@ namespace IXNETEC.Services {
 			chart.ChartIndex9 = chart.ChartIndexCurrent;
 			chart.ChartIndexCurrent = chart.NextChartIndexPoints[0];
 			chart.NextChartIndexPoints.RemoveAt (0);
-			chart.NextChartIndexPoints.Add (GenerateNextIndextPoint (chart.NextChartIndexPoints.Last (), chart));
+			chart.NextChartIndexPoints.Add (GenerateNextIndexPoint (chart.NextChartIndexPoints.Last (), chart));
 			foreach (var company in UserIndexCompanyList.Where (x => x.State == "Bought" && x.WorldMapId == chart.WorldMapId)) {
 				company.RemainRefreshCount--;
 				if (company.RemainRefreshCount > 0) {
@@ -112,7 +112,7 @@ namespace IXNETEC.Services {
 		/// gives way to a random one. Flat with PriceFlatChance, else up (PriceRiseChance) or down by
 		/// 1..MaxUnitChange units, kept within IndexChartMin..IndexChartMax.
 		/// </summary>
-		public long GenerateNextIndextPoint (long lastIndex, UserIndexChart chart) {
+		public long GenerateNextIndexPoint (long lastIndex, UserIndexChart chart) {
 			if (chart.RemainPatternCount <= 0) {
 				var next = Data.IndexChartPatterns[UnityEngine.Random.Range (0, Data.IndexChartPatterns.Count)];
 				chart.CurrentPattern = next.PatternId;

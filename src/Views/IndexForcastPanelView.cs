@@ -240,18 +240,18 @@ namespace IXNETEC.Views
 				// The series is the buy price, then TargetPriceRefreshCount - 1 recorded prices,
 				// then the result. A refresh count of 3 gives 4 points; a count of 1 or less gives
 				// just buy and result.
-				var indexHistroy = new List<long>();
-				indexHistroy.Add(UserIndexCompany.CurrentIndexRecommendation.IndexTradingPrice);
+				var indexHistory = new List<long>();
+				indexHistory.Add(UserIndexCompany.CurrentIndexRecommendation.IndexTradingPrice);
 				for (var i = 0; i < UserIndexCompany.CurrentIndexRecommendation.TargetPriceRefreshCount - 1; i++)
 				{
-					indexHistroy.Add(UserIndexCompany.GetRecordedIndexPrice(i));
+					indexHistory.Add(UserIndexCompany.GetRecordedIndexPrice(i));
 				}
-				indexHistroy.Add(UserIndexCompany.ResultIndexPrice);
+				indexHistory.Add(UserIndexCompany.ResultIndexPrice);
 
-				IndexChart.Init(indexHistroy.Count, UserService.IndexChartMax, UserService.IndexChartMin);
+				IndexChart.Init(indexHistory.Count, UserService.IndexChartMax, UserService.IndexChartMin);
 				IndexChart.YellowLineMessage = UserService.GetTranslatedMessage("Current Index");
 				var valueText = string.Format("{0} (+{1}%)", result, profitRate);
-				IndexChart.RefreshChart(indexHistroy.ToArray(), 0, isWin ? "lime" : "red",
+				IndexChart.RefreshChart(indexHistory.ToArray(), 0, isWin ? "lime" : "red",
 					isWin ? valueText : null);
 				IndexChart.GreenLineImage.gameObject.SetActive(true);
 				IndexChart.SetGreenLine(UserIndexCompany.CurrentIndexRecommendation.TargetIndexPrice);
@@ -297,11 +297,11 @@ namespace IXNETEC.Views
 			
 				// The series has four past points plus currentForcastPeriod forecast points, e.g.
 				// period 3 gives 7 points.
-				var indexHistroy = new List<long>();
-				indexHistroy.Add(UserIndexChart.ChartIndex7);
-				indexHistroy.Add(UserIndexChart.ChartIndex8);
-				indexHistroy.Add(UserIndexChart.ChartIndex9);
-				indexHistroy.Add(UserIndexChart.ChartIndexCurrent);
+				var indexHistory = new List<long>();
+				indexHistory.Add(UserIndexChart.ChartIndex7);
+				indexHistory.Add(UserIndexChart.ChartIndex8);
+				indexHistory.Add(UserIndexChart.ChartIndex9);
+				indexHistory.Add(UserIndexChart.ChartIndexCurrent);
 
 				var targetIndex = 0L;
 				if (accurateForcast)
@@ -309,7 +309,7 @@ namespace IXNETEC.Views
 					for (var i = 0; i < currentForcastPeriod; i++)
 					{
 						// NextChartIndexPoints must hold at least currentForcastPeriod entries.
-						indexHistroy.Add(UserIndexChart.NextChartIndexPoints[i]);
+						indexHistory.Add(UserIndexChart.NextChartIndexPoints[i]);
 						targetIndex = UserIndexChart.NextChartIndexPoints[i];
 					}
 				}
@@ -328,14 +328,14 @@ namespace IXNETEC.Views
 					var lastIndex = UserIndexChart.ChartIndexCurrent;
 					for (var i = 0; i < currentForcastPeriod; i++)
 					{
-						var nextIndex = UserService.GenerateNextIndextPoint(lastIndex, forcastChart);
-						indexHistroy.Add(nextIndex);
+						var nextIndex = UserService.GenerateNextIndexPoint(lastIndex, forcastChart);
+						indexHistory.Add(nextIndex);
 						targetIndex = lastIndex = nextIndex;
 					}
 				}
-				IndexChart.Init(indexHistroy.Count, UserService.IndexChartMax, UserService.IndexChartMin);
+				IndexChart.Init(indexHistory.Count, UserService.IndexChartMax, UserService.IndexChartMin);
 				IndexChart.YellowLineMessage = UserService.GetTranslatedMessage("Current Index");
-				IndexChart.RefreshChart(indexHistroy.ToArray(), currentForcastPeriod, "white");
+				IndexChart.RefreshChart(indexHistory.ToArray(), currentForcastPeriod, "white");
 				IndexChart.GreenLineImage.gameObject.SetActive(false);
 				IndexChart.SetShade(null);
 				IndexChart.YellowLineContainer.SetActive(true);
