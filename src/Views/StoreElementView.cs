@@ -373,10 +373,10 @@ namespace IXNETEC.Views
 				{
 					Debug.Log ("login and grant permission");
 					//first call login handler
-					FacebookService.FacebookLogin(flag =>
+					FacebookService.FacebookLogin(loggedIn =>
 					                              {
 						Debug.Log ("share - 1");
-						if(flag)
+						if(loggedIn)
 						{
 							FacebookService.Share(shareTitle, shareDescription, "MELSATRA.CO", link, imageURL, OnShareCallback);
 						}
